@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class PlayerPad : MonoBehaviour {
 	
@@ -9,6 +10,10 @@ public class PlayerPad : MonoBehaviour {
 	public float speed           = 1f;
 	public float slowMoFactor    = 1f;
 	public float alpha			 = 1f;
+	public GameObject missile;
+	public int missileShots      = 5;
+	public int prizePoints       = 500;
+	public float invisibleTime   = 8f;
 	
 	BoxCollider2D boxCollider;
     Rigidbody2D rigidbody_2d;
@@ -63,4 +68,51 @@ public class PlayerPad : MonoBehaviour {
 			}
 		}
 	}	
+
+	// A caught prize acts, then goes.
+	void OnTriggerEnter2D(Collider2D coll)
+	{
+		if (!coll.gameObject.CompareTag("Prize")) return;
+		Prize.PrizeRole role = coll.gameObject.GetComponent<Prize>().getRole();
+		Transform body = transform.Find("body");
+		if (role == Prize.PrizeRole.Coin) {
+			GameManager.AddCoins(1);
+			GameObject.Find("AudioManager").GetComponent<AudioManager>().PlayCoin();
+		} else if (role == Prize.PrizeRole.Points) {
+			GameObject.Find("Score").GetComponent<Score>().IncrementScore(prizePoints);
+		} else if (role == Prize.PrizeRole.DoubleSize || role == Prize.PrizeRole.HalfSize) {
+			float factor = role == Prize.PrizeRole.DoubleSize ? 2f : 0.5f;
+			setScaleX(factor);
+			body.localScale = new Vector3(body.localScale.x * factor, body.localScale.y, body.localScale.z);
+		} else if (role == Prize.PrizeRole.InvisiblePlayer) {
+			StopCoroutine("Invisible");
+			StartCoroutine("Invisible", body.GetComponent<SpriteRenderer>());
+		} else if (role == Prize.PrizeRole.Missile) {
+			StartCoroutine("FireMissiles");
+		} else if (role == Prize.PrizeRole.BottomBlock) {
+			GameObject.Find("BottomTrigger").GetComponent<BottomTrigger>().Enable();
+		} else {
+			GameObject.Find("Scripts").GetComponent<BallsContainer>().Catch(role);
+		}
+		Destroy(coll.gameObject);
+	}
+
+	IEnumerator Invisible(SpriteRenderer ren)
+	{
+		for (alpha = 1f; alpha > 0.1f; alpha -= 0.05f) {
+			ren.color = new Color(1, 1, 1, alpha);
+			yield return new WaitForSeconds(0.05f);
+		}
+		yield return new WaitForSeconds(invisibleTime);
+		alpha = 1f;
+		ren.color = new Color(1, 1, 1, alpha);
+	}
+
+	IEnumerator FireMissiles()
+	{
+		for (int i = 0; i < missileShots; i++) {
+			Instantiate(missile, transform.position, Quaternion.identity);
+			yield return new WaitForSeconds(0.5f);
+		}
+	}
 }
