@@ -31,7 +31,7 @@ public static class Prefabs
 	{
 		using (Engine.BuildingPrefabs())
 		{
-			var g = Button("PackEntry", "", 0, 0, 8, 4, typeof(PackEntry));
+			var g = Button("PackEntry", "", 0, 0, 8, 3.5f, typeof(PackEntry)); // clear of a message's OK button at y -3
 			var p = g.GetComponent<PackEntry>();
 			p.normalSprite = Spr("button");
 			p.pressedSprite = Spr("pressed");

@@ -128,6 +128,9 @@ public static class Scenes
 		lm.levelEntry = Prefabs.LevelEntry();
 		lm.dragSpeed = 60; // world units * 60 * 1/60 s: the list follows the finger
 		using (Engine.BuildingPrefabs()) lm.customButton = Prefabs.Custom("CustomButton", "", 0, 0, 6, 3.5f, CustomButton.ButtonType.EasyMode).gameObject;
+		// My levels: other users' levels (the submitted pack), in front of the scrolling entries.
+		if (GameManager.levelType == GameManager.LevelType.UserLevels)
+			Prefabs.Custom("SharedLevels", "Shared Levels", 0, -14, 8, 2.4f, CustomButton.ButtonType.LoadOtherUsersLevels).transform.position = new Vector3(0, -14, -0.5f);
 	}
 
 	// The level scene, also the endless one: the play field is x -9..9, y up to 24; the pad near the bottom.

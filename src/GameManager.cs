@@ -25,7 +25,7 @@ public static class GameManager {
 	public const string levelsMenuSceneString = "LevelsMenu", levelSceneString = "Level", endLessSceneString = "EndLess",
 		editorSceneString = "LevelEditor", worldsSceneString = "Scene01", mainSceneString = "MainMenu";
 	public static string levelsPath = "Levels", userSubmittedPack = "Submitted", playerScoreString = "EndlessHighScore", version = "1.0";
-	public static string LevelServer = Environment.GetEnvironmentVariable("BRICKS_LEVEL_SERVER") ?? "http://localhost:8731";
+	public static string LevelServer { get { return Environment.GetEnvironmentVariable("BRICKS_LEVEL_SERVER") ?? "http://localhost:8731"; } }
 	public static float width = 9f, heigth = 24f, timeScaleOnLose = 0.3f;
 	public static bool endless, _playing, SCREENSHOTMODE = false, ADMINISTRATOR = false;
 	public static LevelType levelType;
@@ -68,7 +68,17 @@ public static class GameManager {
 	}
 
 	public static void setSFXEnabled(bool on) { SetPref("SFX", on ? 1 : 0); }
-	public static void setMusicEnabled(bool on) { SetPref("MUSIC", on ? 1 : 0); }
+	public static void setMusicEnabled(bool on) {
+		SetPref("MUSIC", on ? 1 : 0);
+		FollowMusic(Application.loadedLevelName);
+	}
+
+	// The menu music plays in the menus and the level music in the levels, while MUSIC is on.
+	static void FollowMusic(string scene) {
+		bool inGame = scene == levelSceneString || scene == endLessSceneString;
+		foreach (GameObject m in GameObject.FindGameObjectsWithTag("MenuMusic")) m.SendMessage(!inGame && MUSIC ? "Play" : "Stop");
+		foreach (GameObject m in GameObject.FindGameObjectsWithTag("LevelMusic")) m.SendMessage(inGame && MUSIC ? "Play" : "Stop");
+	}
 	public static Difficulty GetDifficulty() { return difficulty; }
 	public static void SetDifficulty(Difficulty d) { SetPref("difficulty", (int)d); }
 	public static UserLevelsMode GetUserLevelsMode() { return userLevelsMode; }
@@ -123,6 +133,8 @@ public static class GameManager {
 			return;
 		}
 		Time.timeScale = 1f;
+		if ((name == levelSceneString || name == endLessSceneString) != (Application.loadedLevelName == levelSceneString || Application.loadedLevelName == endLessSceneString))
+			FollowMusic(name);
 		Application.LoadLevel(name);
 	}
 
