@@ -113,6 +113,8 @@ public class BricksContainer : MonoBehaviour
         int n = (int)((2f * GameManager.width - d.brickXScale) / pitch) + 1;
         while (true)
         {
+            // No rows while the game is lost (the Continue question, Game Over).
+            while (!GameManager._playing) yield return null;
             foreach (GameObject b in bricks)
                 b.transform.position = new Vector3(b.transform.position.x, b.transform.position.y - d.brickYScale - d.spacing, 0f);
             // A row of n bricks centred on x = 0, at the top of the field.

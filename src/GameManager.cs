@@ -127,14 +127,14 @@ public static class GameManager {
 	/// </summary>
 	public static void LoadLevel(string name, bool track) {
 		if (track && analyticsManager != null) analyticsManager.TrackScene(name);
+		if ((name == levelSceneString || name == endLessSceneString) != (Application.loadedLevelName == levelSceneString || Application.loadedLevelName == endLessSceneString))
+			FollowMusic(name);
 		GameObject fade = GameObject.Find("LoadingFade");
 		if (name == endLessSceneString && fade != null) {
 			fade.GetComponent<LoadingFade>().StartFade();
 			return;
 		}
 		Time.timeScale = 1f;
-		if ((name == levelSceneString || name == endLessSceneString) != (Application.loadedLevelName == levelSceneString || Application.loadedLevelName == endLessSceneString))
-			FollowMusic(name);
 		Application.LoadLevel(name);
 	}
 

@@ -164,9 +164,11 @@ public class PlayTests : GameTest
 		Run("frames 20");
 		Assert.Equal(2 * row, Bricks.Length);
 		Until(() => Obj("ContinueEntry(Clone)"), 3000);
-		int score = Score;
+		int score = Score, left = Bricks.Length;
 		Assert.True(score > 0);
 		Assert.Equal(score, PlayerPrefs.GetInt(GameManager.playerScoreString));
+		Run("frames 120");
+		Assert.True(Bricks.Length <= left); // no rows while the game is lost
 		Start();
 		Assert.Equal(score.ToString(), Text("HighScore"));
 	}
