@@ -6,7 +6,7 @@
 //   p.Output                             // every line so far: logs, "[scene] X", sounds, command answers
 //   p.Quit                               // `quit` typed or Application.Quit called
 // Commands: frames N | tap NAME | tap X Y | drag X1 Y1 X2 Y2 | key NAME | gui LABEL | text VALUE | slider LABEL VALUE
-//           | shake | dump | prefs | quit. Blank lines and lines starting with '#' are skipped.
+//           | scroll N (mouse wheel) | shake | dump | prefs | quit. Blank lines and lines starting with '#' are skipped.
 // tap NAME: the newest active object of that name, else whose TextMesh text is NAME (any case), colliders first.
 using System;
 using System.Collections.Generic;
@@ -65,6 +65,7 @@ public class PlayerHost
 				case "gui": HostGUI.Press(rest); Frames(2); break;
 				case "text": HostGUI.SetText(rest); Frames(2); break;
 				case "slider": HostGUI.SetSlider(rest.Substring(0, rest.LastIndexOf(' ')), F(a[a.Length - 1])); Frames(2); break;
+				case "scroll": HostInput.Axis("Mouse ScrollWheel", F(a[1])); Frames(1); break;
 				case "shake": Shake(); break;
 				case "dump": Dump(); break;
 				case "prefs": Prefs(); break;

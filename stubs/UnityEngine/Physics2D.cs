@@ -64,19 +64,11 @@ namespace UnityEngine
         internal override bool round => true;
     }
 
-    public struct ContactPoint2D
-    {
-        public Vector2 point, normal;
-    }
-
     public class Collision2D
     {
         public Collider2D collider;
         public GameObject gameObject;
         public Transform transform;
-        public Rigidbody2D rigidbody;
-        public ContactPoint2D[] contacts;
-        public Vector2 relativeVelocity;
     }
 
     public static class Physics2D
@@ -120,7 +112,7 @@ namespace UnityEngine
             var p = new Shape { x = point.x, y = point.y, round = true };
             foreach (var c in Colliders())
             {
-                if ((layerMask >> c.gameObject.layer & 1) == 0 || Test(p, c.Shape(), out _, out _, out _) < 0) continue;
+                if ((layerMask >> c.gameObject.layer & 1) == 0 || Test(p, c.Shape(), out _, out _) < 0) continue;
                 if (best is null || c.transform.position.z <= best.transform.position.z) best = c;
             }
             return best;
@@ -131,7 +123,7 @@ namespace UnityEngine
             var hits = new List<Collider2D>();
             var p = new Shape { x = point.x, y = point.y, hx = radius, hy = radius, round = true };
             foreach (var c in Colliders())
-                if ((layerMask >> c.gameObject.layer & 1) != 0 && Test(p, c.Shape(), out _, out _, out _) >= 0) hits.Add(c);
+                if ((layerMask >> c.gameObject.layer & 1) != 0 && Test(p, c.Shape(), out _, out _) >= 0) hits.Add(c);
             return hits.ToArray();
         }
 
@@ -169,17 +161,16 @@ namespace UnityEngine
                         bool trigger = a.isTrigger || b.isTrigger;
                         if (!trigger && Inv(ra) + Inv(rb) == 0) continue; // kinematic/static pairs don't collide
                         if (Ignored(a.gameObject.layer, b.gameObject.layer)) continue;
-                        float depth = Test(shapes[i], shapes[j], out float nx, out float ny, out Vector2 point);
+                        float depth = Test(shapes[i], shapes[j], out float nx, out float ny);
                         if (depth <= -Skin) continue;
                         long key = (long)a.id << 32 | (uint)b.id;
                         if (!now.ContainsKey(key))
                         {
-                            Vector2 va = ra is null ? Vector2.zero : ra.velocity, vb = rb is null ? Vector2.zero : rb.velocity;
                             now[key] = new Contact
                             {
                                 a = a, b = b, trigger = trigger,
-                                forA = trigger ? b : Hit(b, rb, point, new Vector2(nx, ny), vb - va),
-                                forB = trigger ? a : Hit(a, ra, point, new Vector2(-nx, -ny), va - vb)
+                                forA = trigger ? b : Hit(b),
+                                forB = trigger ? a : Hit(a)
                             };
                         }
                         if (trigger || !Bounce(ra, rb, new Vector2(nx, ny), depth)) continue;
@@ -200,10 +191,9 @@ namespace UnityEngine
             if (d.x != 0 || d.y != 0) rb.transform.position += new Vector3(d.x, d.y, 0);
         }
 
-        static Collision2D Hit(Collider2D other, Rigidbody2D rb, Vector2 point, Vector2 normal, Vector2 rel) => new Collision2D
+        static Collision2D Hit(Collider2D other) => new Collision2D
         {
-            collider = other, gameObject = other.gameObject, transform = other.transform, rigidbody = rb,
-            contacts = new[] { new ContactPoint2D { point = point, normal = normal } }, relativeVelocity = rel
+            collider = other, gameObject = other.gameObject, transform = other.transform
         };
 
         // Elastic bounce along n (from b to a) and push-out shared by inverse mass. Returns whether anything moved.
@@ -240,12 +230,12 @@ namespace UnityEngine
             if (rb != null && rb.gameObject != self.gameObject) rb.gameObject.SendMessage(msg, arg, SendMessageOptions.DontRequireReceiver);
         }
 
-        // Penetration depth of a into b (negative: the gap), normal (nx, ny) pointing from b to a, and a contact point.
-        static float Test(Shape a, Shape b, out float nx, out float ny, out Vector2 p)
+        // Penetration depth of a into b (negative: the gap) and the normal (nx, ny) pointing from b to a.
+        static float Test(Shape a, Shape b, out float nx, out float ny)
         {
             if (!a.round && b.round)
             {
-                float d = Test(b, a, out nx, out ny, out p);
+                float d = Test(b, a, out nx, out ny);
                 nx = -nx; ny = -ny;
                 return d;
             }
@@ -255,14 +245,12 @@ namespace UnityEngine
             {
                 float m = (float)Math.Sqrt(dx * dx + dy * dy);
                 if (m > 1e-6f) { nx = dx / m; ny = dy / m; }
-                p = new Vector2(b.x + nx * b.hx, b.y + ny * b.hx);
                 return a.hx + b.hx - m;
             }
             if (a.round)
             {
                 float qx = Math.Clamp(a.x, b.x - b.hx, b.x + b.hx), qy = Math.Clamp(a.y, b.y - b.hy, b.y + b.hy);
                 float ex = a.x - qx, ey = a.y - qy, m = (float)Math.Sqrt(ex * ex + ey * ey);
-                p = new Vector2(qx, qy);
                 if (m > 1e-6f) { nx = ex / m; ny = ey / m; return a.hx - m; }
                 float inX = b.hx - Math.Abs(dx), inY = b.hy - Math.Abs(dy); // centre inside the box: out by the nearer side
                 if (inX < inY) { nx = dx < 0 ? -1 : 1; ny = 0; return inX + a.hx; }
@@ -270,8 +258,6 @@ namespace UnityEngine
                 return inY + a.hx;
             }
             float px = a.hx + b.hx - Math.Abs(dx), py = a.hy + b.hy - Math.Abs(dy);
-            p = new Vector2((Math.Max(a.x - a.hx, b.x - b.hx) + Math.Min(a.x + a.hx, b.x + b.hx)) / 2,
-                            (Math.Max(a.y - a.hy, b.y - b.hy) + Math.Min(a.y + a.hy, b.y + b.hy)) / 2);
             if (px < py) { nx = dx < 0 ? -1 : 1; ny = 0; return px; }
             ny = dy < 0 ? -1 : 1;
             return py;
