@@ -165,7 +165,7 @@ public class Prize : MonoBehaviour
     {
         if (!stoped)
         {
-            transform.Translate(0, -fallSpeed * Time.deltaTime, 0);
+            transform.Translate(0, -fallSpeed * Time.deltaTime, 0, Space.World);
         }
 
         if (role == PrizeRole.Coin)

@@ -330,16 +330,14 @@ public class PlayTests : GameTest
 		Assert.True(b.transform.position.x < 2.4f, "pushed " + b.transform.position.x);
 	}
 
-	[Fact] // caught prizes: Coin adds a coin with its sound, Points 500, DoubleSize/HalfSize the pad's width; a missed one goes at Kill
+	[Fact] // caught prizes: Points 500, DoubleSize/HalfSize the pad's width, a coin brick's coin falls to the pad for a coin and its sound; a missed one goes at Kill
 	public void Prizes_CoinPointsAndPadSize()
 	{
 		Play("01", seed: "coins=7");
 		var box = Get<BoxCollider2D>("Player");
-		Drop(PR.Coin, 0, -9.6f); Drop(PR.Points, 0.5f, -9.6f); Drop(PR.DoubleSize, -0.5f, -9.6f);
+		Drop(PR.Points, 0.5f, -9.6f); Drop(PR.DoubleSize, -0.5f, -9.6f);
 		var missed = Drop(PR.Points, 6, -13.4f);
 		Run("frames 40");
-		Assert.Equal(8, PlayerPrefs.GetInt("coins"));
-		Assert.True(Saw("[sound] coin"));
 		Assert.Equal(500, Score);
 		Assert.Equal(6, box.size.x, 3);
 		Assert.Equal(2, Obj("Player").transform.Find("body").localScale.x, 3);
@@ -348,6 +346,11 @@ public class PlayTests : GameTest
 		Drop(PR.HalfSize, 0, -9.6f);
 		Run("frames 5");
 		Assert.Equal(3, box.size.x, 3);
+		Shoot(7.35f, 7); // breaks the level's coin brick at (7.35, 9)
+		Until(() => All(g => g.CompareTag("Prize")).Length == 1);
+		Obj("Player").transform.position = new Vector3(7.35f, -10, 0);
+		Until(() => PlayerPrefs.GetInt("coins") == 8);
+		Assert.True(Saw("[sound] coin"));
 	}
 
 	[Fact] // caught DoubleSpeed/HalfSpeed change the balls' speed, IBallSize their size, for a while
