@@ -265,8 +265,9 @@ public static class GameManager {
 
 	public static void BillingRestore() {
 		Billing.StoreBilling.Restore(owned => {
-			foreach (string id in owned) if (!id.StartsWith("coins")) Grant(id);
-			PopUpMessage(owned.Count + " purchases restored");
+			List<string> unlocks = owned.Where(id => !id.StartsWith("coins")).ToList();
+			foreach (string id in unlocks) Grant(id);
+			PopUpMessage(unlocks.Count + " purchases restored");
 		});
 	}
 

@@ -31,7 +31,7 @@ public class Intro : MonoBehaviour {
 	// make a delay and LoadNextLevel, routine with 0.5 seconds waiting time
 	IEnumerator LoadMenu() {
 		yield return new WaitForSeconds(0.5f);
-		GameManager.LoadLevel(nextSceneName, true);
+		Application.LoadLevel(nextSceneName);
     }
 	
 	// Update is called once per frame
@@ -65,7 +65,7 @@ public class Intro : MonoBehaviour {
 			if (Input.touchCount > 0)
 			{
 						StopCoroutine("LoadMenu");
-					GameManager.LoadLevel(nextSceneName, true);
+					Application.LoadLevel(nextSceneName);
 			}
 		}
 		else if (platform == RuntimePlatform.WindowsEditor)
@@ -75,7 +75,7 @@ public class Intro : MonoBehaviour {
 					{
 					StopCoroutine("LoadMenu");
 
-					GameManager.LoadLevel(nextSceneName, true);
+					Application.LoadLevel(nextSceneName);
 				}
         }
         

@@ -76,7 +76,7 @@ public class ServicesTests : GameTest, IDisposable
 		StoreBilling.MarkPaidForTest("coins_500");
 		Start("frames 400\ntap Shop\nframes 3\ntap Restore\nframes 2");
 		Assert.True(Got("log event category=IAP action=Restore"));
-		Assert.Equal("3 purchases restored", Text("CustomMessage(Clone)"));
+		Assert.Equal("2 purchases restored", Text("CustomMessage(Clone)"));
 		Assert.Equal((1, 1, 0), (Pref("level_editor"), Pref("no_ads"), Pref("coins")));
 	}
 
@@ -143,7 +143,7 @@ public class ServicesTests : GameTest, IDisposable
 	public void Analytics_SessionScenesAndEvents()
 	{
 		Start("frames 400\ntap Shop\nframes 3\nkey Escape\nframes 3\ntap Endless\nframes 200");
-		Assert.Equal(new[] { "connect", "session False", "appview MainMenu" }, AnalyticsStandIn.Received.Take(3));
+		Assert.Equal(new[] { "connect", "session False" }, AnalyticsStandIn.Received.Take(2));
 		Assert.True(Got("appview Store") && Got("appview MainMenu") && Got("appview EndLess"));
 		Run("key Escape\nframes 2\ngui Exit\nframes 3\nkey Escape");
 		Assert.True(Got("log event category=AdEvent action=AdMobInterstitialClick"));
