@@ -277,10 +277,13 @@ public static class GameManager {
 	}
 
 	// ---- cloud save ----
-	/// <summary>Merges the progress loaded from the cloud into the local one and saves both sides.</summary>
+	/// <summary>Merges the progress loaded from the cloud into the local one and saves both sides, or saves the local one to an empty cloud.</summary>
 	public static void UpdateDataFromCloud() {
 		GameProgress cloud = GoogleCloudSave.sInstance.progress;
-		if (cloud == null) return;
+		if (cloud == null) {
+			GoogleCloudSave.sInstance.SaveToCloud(new GameProgress()); // an empty cloud gets this device's progress
+			return;
+		}
 		GameProgress local = new GameProgress();
 		local.MergeWith(cloud);
 		SetPref(playerScoreString, local.getEndlessHighScore());
@@ -291,6 +294,7 @@ public static class GameManager {
 		packsUnlocked.Clear();
 		foreach (string p in packs) UnlockPack(p);
 		if (local.Dirty) GoogleCloudSave.sInstance.SaveToCloud(local);
+		ReloadLevel(); // the main menu shows the merged high score and unlocks when it is built
 	}
 
 	// ---- playing ----

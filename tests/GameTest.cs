@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts the game in the player with its own PlayerPrefs file and data folder.
+// Each test starts the game in the player with its own PlayerPrefs file, data folder and Google Play cloud.
 public abstract class GameTest : IDisposable
 {
 	protected readonly string Dir = Path.Combine(Path.GetTempPath(), "bricks-test-" + Guid.NewGuid().ToString("N"));
@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
 		Directory.CreateDirectory(Dir);
 		Environment.SetEnvironmentVariable("BRICKS_PREFS_FILE", Path.Combine(Dir, "prefs.txt"));
 		Environment.SetEnvironmentVariable("BRICKS_DATA_DIR", Path.Combine(Dir, "data"));
+		Environment.SetEnvironmentVariable("BRICKS_CLOUD_DIR", Path.Combine(Dir, "cloud"));
 	}
 
 	// Starts the player at Intro and runs the commands, one a line.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Billing;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
@@ -149,16 +148,20 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.True(Got("log event category=AdEvent action=AdMobInterstitialClick"));
 	}
 
-	[Fact] // job 17: Sign In posts the offline score, merges the cloud save, Post only above the last posted, Log Out
+	[Fact] // job 17: Sign In saves the progress to an empty cloud; another phone's Sign In posts its offline score and merges the cloud; Post only above the last posted; Log Out
 	public void GooglePlay_SignInMergesCloudPostsAndLogsOut()
 	{
+		Saved("EndlessHighScore=900 coins=300 level_editor=1");
+		Start("frames 400\ntap Play\nframes 70\ntap Space\ntap Yes\nframes 2\nkey Escape\nframes 3\ntap SignIn\nframes 200");
+		Assert.True(Saw("[gpg] cloud load slot 0: 0 bytes") && Saw("Cloud save done"));
+		ResetStandIns(); // a run on another phone: its own prefs and packs, the same cloud
+		GameManager.packsUnlocked.Clear();
 		Saved("EndlessHighScore=700 offlineUpdate=1 coins=50");
-		PlayGamesPlatform.Instance.SetCloudSlotForTest(0, Encoding.Default.GetBytes("GPv2:BricksBreaker:900:10:1:0:02"));
 		Start("frames 400\ntap SignIn\nframes 200");
 		Assert.Equal("Log Out", Text("SignIn"));
+		Assert.Equal("900", Text("HighScore"));
 		Assert.True(Saw("[gpg] report score 700 to " + GameIds.LeaderboardId + ": ok"));
 		Assert.Equal((0, 900, 50, 1, 0, 1), (Pref("offlineUpdate"), Pref("EndlessHighScore"), Pref("coins"), Pref("level_editor"), Pref("no_ads"), Pref("02")));
-		Assert.True(Saw("Cloud save done"));
 		Run("tap Post\nframes 2\ntap Post\nframes 2");
 		Assert.Equal(1, Count("[gpg] report score 900"));
 		Run("tap SignIn\nframes 2");

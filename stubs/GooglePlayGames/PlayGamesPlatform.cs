@@ -1,6 +1,8 @@
-// Stand-in for the Google Play Games plug-in: sign-in of a stand-in user, leaderboards and cloud save slots, all in memory.
+// Stand-in for the Google Play Games plug-in: sign-in of a stand-in user and leaderboards in memory; cloud save slots
+// in files, which outlive a run and are shared by runs with other PlayerPrefs (env BRICKS_CLOUD_DIR, else ~/.bricks/cloud).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -38,7 +40,6 @@ namespace GooglePlayGames
 
 		readonly PlayGamesLocalUser user = new PlayGamesLocalUser();
 		readonly Dictionary<string, long> board = new Dictionary<string, long>(); // leaderboard id -> the user's best score
-		readonly Dictionary<int, byte[]> slots = new Dictionary<int, byte[]>();
 
 		public ILocalUser localUser { get { return user; } }
 
@@ -51,7 +52,13 @@ namespace GooglePlayGames
 
 		public static void ResetForTest() { instance = null; Social.Active = null; }
 
-		public void SetCloudSlotForTest(int slot, byte[] data) { slots[slot] = data; }
+		static string SlotFile(int slot)
+		{
+			string dir = Environment.GetEnvironmentVariable("BRICKS_CLOUD_DIR");
+			if (string.IsNullOrEmpty(dir)) dir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".bricks", "cloud");
+			Directory.CreateDirectory(dir);
+			return Path.Combine(dir, "slot" + slot);
+		}
 
 		public void SignOut()
 		{
@@ -81,15 +88,14 @@ namespace GooglePlayGames
 
 		public void LoadState(int slot, OnStateLoadedListener listener)
 		{
-			byte[] data;
-			if (!slots.TryGetValue(slot, out data)) data = new byte[0];
+			byte[] data = File.Exists(SlotFile(slot)) ? File.ReadAllBytes(SlotFile(slot)) : new byte[0];
 			Debug.Log("[gpg] cloud load slot " + slot + (user.authenticated ? ": " + data.Length + " bytes" : ": failed, not signed in"));
 			listener.OnStateLoaded(user.authenticated, slot, user.authenticated ? data : null);
 		}
 
 		public void UpdateState(int slot, byte[] data, OnStateLoadedListener listener)
 		{
-			if (user.authenticated) slots[slot] = data;
+			if (user.authenticated) File.WriteAllBytes(SlotFile(slot), data);
 			Debug.Log("[gpg] cloud save slot " + slot + (user.authenticated ? ": " + data.Length + " bytes" : ": failed, not signed in"));
 			listener?.OnStateSaved(user.authenticated, slot);
 		}
