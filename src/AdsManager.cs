@@ -220,6 +220,8 @@ public class AdsManager : MonoBehaviour {
     public void HandleInterstitialClosed(object sender, EventArgs args)
     {
         print("HandleInterstitialClosed event received");
+        // A shown interstitial is used up, so the next one is requested now.
+        RequestInterstitial();
 
         // Quitting waits until the user dismisses the ad.
         if (_quitWhenDone)

@@ -97,7 +97,7 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.Equal(GameManager.levelsMenuSceneString, Engine.CurrentScene);
 	}
 
-	[Fact] // job 15: banner while paused, hidden on Continue; Escape in the menu shows the interstitial and quits after it
+	[Fact] // job 15: banner while paused, hidden on Continue; an interstitial closed is followed by a new one; Escape in the menu shows it and quits after it
 	public void Ads_BannerWhilePausedInterstitialOnQuit()
 	{
 		Start("frames 400\ntap Endless\nframes 200\nkey Escape\nframes 2");
@@ -108,10 +108,11 @@ public class ServicesTests : GameTest, IDisposable
 		Run("key Escape\nframes 2\ngui Exit\nframes 3");
 		Assert.Equal(GameManager.mainSceneString, Engine.CurrentScene);
 		Assert.False(P.Quit);
+		GameManager.ShowInterstitial(false); // shown and closed: a new one is loaded for the next
 		Run("key Escape");
-		Assert.True(Saw("[ads] interstitial shown"));
+		Assert.Equal(2, Count("[ads] interstitial shown"));
 		Assert.True(P.Quit);
-		Assert.True(P.Output.IndexOf("HandleInterstitialClosed event received") < P.Output.IndexOf("[quit]"));
+		Assert.True(P.Output.LastIndexOf("HandleInterstitialClosed event received") < P.Output.IndexOf("[quit]"));
 	}
 
 	[Fact] // job 15: with the interstitial failed to load, the first Escape waits and the second quits

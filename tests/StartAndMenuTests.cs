@@ -61,7 +61,7 @@ public class StartAndMenuTests : GameTest
 		Clear();
 		Run("key Escape");
 		Assert.Equal(new[] { "[sound] button", "[ads] interstitial shown", "[quit]" },
-			P.Output.Where(l => l.StartsWith("[sound]") || l.StartsWith("[ads] inter") || l == "[quit]"));
+			P.Output.Where(l => l.StartsWith("[sound]") || l == "[ads] interstitial shown" || l == "[quit]"));
 		Assert.True(P.Quit);
 	}
 
