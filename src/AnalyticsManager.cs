@@ -30,7 +30,7 @@ public class AnalyticsManager : MonoBehaviour
 
     public void StartSession()
     {
-        ga.analytics.TrackSession(false);
+        ga.analytics.TrackSession(true);
     }
 
     public void EndSession()

@@ -143,7 +143,7 @@ public class ServicesTests : GameTest, IDisposable
 	public void Analytics_SessionScenesAndEvents()
 	{
 		Start("frames 400\ntap Shop\nframes 3\nkey Escape\nframes 3\ntap Endless\nframes 200");
-		Assert.Equal(new[] { "connect", "session False" }, AnalyticsStandIn.Received.Take(2));
+		Assert.Equal(new[] { "connect", "session True" }, AnalyticsStandIn.Received.Take(2));
 		Assert.True(Got("appview Store") && Got("appview MainMenu") && Got("appview EndLess"));
 		Run("key Escape\nframes 2\ngui Exit\nframes 3\nkey Escape");
 		Assert.True(Got("log event category=AdEvent action=AdMobInterstitialClick"));
