@@ -97,6 +97,7 @@ public static class FBHandler {
     {
         Dictionary<string, object> responseObject =
             Json.Deserialize(result.Text) as Dictionary<string, object>;
+        if (responseObject == null) return;
         userId = responseObject["id"].ToString();
         offlineUpdate = PlayerPrefs.GetInt(userId + "_" + offlineUpdateString, 1);
         if (offlineUpdate == 1)
@@ -367,6 +368,7 @@ public static class FBHandler {
     public static void updateUserHighScore(FBResult result)
     {
         Dictionary<string, object> dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
+        if (dict == null) return;
         List<object> scoresList = dict["data"] as List<object>;
         var scores = new List<Dictionary<string, object>>();
         foreach (var score in scoresList)
@@ -387,6 +389,7 @@ public static class FBHandler {
     public static void scoreRetrived(FBResult result)
     {
         Dictionary<string, object> dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
+        if (dict == null) return;
         List<object> scoresList = dict["data"] as List<object>;
         var scores = new List<Dictionary<string, object>>();
         foreach(var score in scoresList)
@@ -400,6 +403,7 @@ public static class FBHandler {
 	public static void showScoreRetrived(FBResult result)
 	{
 		Dictionary<string, object> dict = Json.Deserialize(result.Text) as Dictionary<string, object>;
+		if (dict == null) return;
         List<object> scoresList = dict["data"] as List<object>;
         var scores = new List<Dictionary<string, object>>();
         foreach(var score in scoresList)
