@@ -289,7 +289,7 @@ public static class GameManager {
 		SetPref(playerScoreString, local.getEndlessHighScore());
 		if (local.getLevelEditorUnlocked()) SetPref(productIds[2], 1);
 		if (local.getNoAdsUnlocked()) SetPref(productIds[3], 1);
-		// Loading the cloud progress added its packs to the shared list, maybe twice.
+		// The merge added the cloud's packs to the shared list that local holds; each is saved as unlocked.
 		List<string> packs = packsUnlocked.Distinct().ToList();
 		packsUnlocked.Clear();
 		foreach (string p in packs) UnlockPack(p);

@@ -70,6 +70,7 @@ public class GameProgress
         ret.coins = Convert.ToInt32(elements[3]);
         ret.levelEditorUnlocked = Convert.ToInt32(elements[4]);
         ret.noAdsUnlocked = Convert.ToInt32(elements[5]);
+        ret.packsUnlocked = new List<string>();
         for (int i = 6, len = elements.Length; i < len; i++)
         {
             ret.packsUnlocked.Add(elements[i]);

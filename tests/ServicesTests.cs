@@ -192,6 +192,7 @@ public class ServicesTests : GameTest, IDisposable
 		var q = GameProgress.FromBytes(p.ToBytes());
 		Assert.Equal((1200, 35, true, false), (q.endlessHighscore, q.coins, q.getLevelEditorUnlocked(), q.getNoAdsUnlocked()));
 		Assert.EndsWith(":x1:x2", q.ToString());
+		Assert.DoesNotContain("x1", GameManager.packsUnlocked); // parsing leaves the game's own packs alone
 
 		var a = new GameProgress { endlessHighscore = 500, levelEditorUnlocked = 0, noAdsUnlocked = 1, packsUnlocked = new List<string> { "x1" } };
 		var b = new GameProgress { endlessHighscore = 800, levelEditorUnlocked = 1, noAdsUnlocked = 0, packsUnlocked = new List<string> { "x3", "x1" } };
