@@ -339,12 +339,18 @@ public class Brick : MonoBehaviour
 
     IEnumerator Death()
     {
+        // Set first so a second Death before Destroy takes effect at frame end neither scores
+        // twice nor removes the brick twice.
+        if (destroied)
+        {
+            yield break;
+        }
+        destroied = true;
         if (role == BrickRole.Explosion)
         {
             yield return new WaitForSeconds(0.075f);
             // The delay lets chained explosions ripple outward instead of all bricks dying in one
-            // frame. The overlap also returns this brick, so it receives Death again while still
-            // alive.
+            // frame. The overlap also returns this brick, whose repeated Death is then ignored.
             Collider2D[] enemies = Physics2D.OverlapCircleAll(transform.position, explosionDeathRadius, 1 << LayerMask.NameToLayer("Bricks"));
             foreach (Collider2D en in enemies)
             {

@@ -274,6 +274,11 @@ public class PlayTests : GameTest
 		Assert.True(pushed.GetComponent<Rigidbody2D>().velocity.x < 0);
 		Assert.Equal(500, Score);
 		Assert.True(Count("[sound] explosion") >= 2);
+		Brick(R.Explosion, 0, -3); Brick(R.Explosion, 0, -1); Brick(R.Explosion, -2.1f, -3); var both = Brick(R.Normal, -2.3f, -0.7f);
+		Shoot(0, -5);
+		Run("frames 30");
+		Assert.False(both);
+		Assert.Equal(900, Score); // the brick two chained explosions reach in one frame scores once
 	}
 
 	[Fact] // Flame sets the ball on fire, and a fireball breaks bricks without bouncing; Multiply adds a ball
