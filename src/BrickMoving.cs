@@ -116,8 +116,8 @@ public class BrickMoving : MonoBehaviour {
                 vDirection = -vDirection;
             }
 
-            // Translate uses local space, so the brick's own rotation bends its path.
-            transform.Translate(new Vector3(hDirection, vDirection, 0) * speed * Time.deltaTime);
+            // In world space, so the brick's own rotation does not bend its path.
+            transform.Translate(new Vector3(hDirection, vDirection, 0) * speed * Time.deltaTime, Space.World);
             transform.Rotate(Vector3.back, rotationSpeed * Time.deltaTime);
         } else
         {

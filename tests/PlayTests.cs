@@ -183,8 +183,10 @@ public class PlayTests : GameTest
 		var mover = Bricks.Single(g => g.transform.position.y == 17);
 		var spinner = Bricks.OrderBy(g => g.transform.position.y).Last();
 		float x0 = mover.transform.position.x;
+		var s0 = spinner.transform.position;
 		Run("frames 60");
 		Assert.InRange(mover.transform.position.x - x0, 1.9f, 2.1f);
+		Assert.Equal(0, Vector3.Distance(s0 + new Vector3(-1.5f, 0, 0), spinner.transform.position), 2); // sideways while it spins
 		Run("frames 480");
 		Assert.True(mover.transform.position.x < x0);
 		Assert.NotEqual(0, spinner.transform.eulerAngles.z);
