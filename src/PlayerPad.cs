@@ -52,7 +52,7 @@ public class PlayerPad : MonoBehaviour {
 	/// Each touch sets horizontal velocity toward the finger's x, proportional to distance; the
 	/// last touch in the list wins and ending a touch stops the pad.
 	/// </summary>
-	void FixedUpdate () {
+	void Update () {
 		foreach (Touch touch in Input.touches){
 			Vector3 mouse_pos = GetWorldPositionOnPlane(touch.position, transform.position.z );
 			Vector3 object_pos = (Vector3)this.gameObject.transform.position;

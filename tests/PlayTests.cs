@@ -225,6 +225,12 @@ public class PlayTests : GameTest
 		Play("01");
 		Run("drag 0 -10 6 -10");
 		Assert.InRange(Obj("Player").transform.position.x, 4, 6);
+		Vector2 from = Camera.main.WorldToScreenPoint(Obj("Player").transform.position), to = Camera.main.WorldToScreenPoint(Vector3.zero);
+		HostInput.Touch(TouchPhase.Began, from); HostInput.Touch(TouchPhase.Moved, to);
+		Run("frames 2\nkey Escape");
+		HostInput.Touch(TouchPhase.Ended, to); // lifted while paused, with no physics step
+		Run("frames 1\ngui Continue\nframes 2");
+		Assert.Equal(0, Obj("Player").GetComponent<Rigidbody2D>().velocity.x);
 		var ball = Balls.Single();
 		bool Tilted(string cmd)
 		{
