@@ -88,7 +88,7 @@ public class Initiator : MonoBehaviour {
 
         if (testBall)
         {
-            startTBall = (GameObject)Instantiate(ball, testBallPosition, transform.rotation);
+            startTBall = (GameObject)Instantiate(testball, testBallPosition, transform.rotation);
             ballsContainer.AddBallA(startTBall);
         }
             
