@@ -183,8 +183,10 @@ public class PlayTests : GameTest
 		var mover = Bricks.Single(g => g.transform.position.y == 17);
 		var spinner = Bricks.OrderBy(g => g.transform.position.y).Last();
 		float x0 = mover.transform.position.x;
+		var s0 = spinner.transform.position;
 		Run("frames 60");
 		Assert.InRange(mover.transform.position.x - x0, 1.9f, 2.1f);
+		Assert.Equal(0, Vector3.Distance(s0 + new Vector3(-1.5f, 0, 0), spinner.transform.position), 2); // sideways while it spins
 		Run("frames 480");
 		Assert.True(mover.transform.position.x < x0);
 		Assert.NotEqual(0, spinner.transform.eulerAngles.z);
@@ -223,6 +225,12 @@ public class PlayTests : GameTest
 		Play("01");
 		Run("drag 0 -10 6 -10");
 		Assert.InRange(Obj("Player").transform.position.x, 4, 6);
+		Vector2 from = Camera.main.WorldToScreenPoint(Obj("Player").transform.position), to = Camera.main.WorldToScreenPoint(Vector3.zero);
+		HostInput.Touch(TouchPhase.Began, from); HostInput.Touch(TouchPhase.Moved, to);
+		Run("frames 2\nkey Escape");
+		HostInput.Touch(TouchPhase.Ended, to); // lifted while paused, with no physics step
+		Run("frames 1\ngui Continue\nframes 2");
+		Assert.Equal(0, Obj("Player").GetComponent<Rigidbody2D>().velocity.x);
 		var ball = Balls.Single();
 		bool Tilted(string cmd)
 		{
@@ -274,6 +282,11 @@ public class PlayTests : GameTest
 		Assert.True(pushed.GetComponent<Rigidbody2D>().velocity.x < 0);
 		Assert.Equal(500, Score);
 		Assert.True(Count("[sound] explosion") >= 2);
+		Brick(R.Explosion, 0, -3); Brick(R.Explosion, 0, -1); Brick(R.Explosion, -2.1f, -3); var both = Brick(R.Normal, -2.3f, -0.7f);
+		Shoot(0, -5);
+		Run("frames 30");
+		Assert.False(both);
+		Assert.Equal(900, Score); // the brick two chained explosions reach in one frame scores once
 	}
 
 	[Fact] // Flame sets the ball on fire, and a fireball breaks bricks without bouncing; Multiply adds a ball
