@@ -290,7 +290,7 @@ public class LE_UserBricksManager : MonoBehaviour {
        // ReadPixels counts rows from the bottom of the screen, so starting at 0.4 of the height
        // skips the bottom 40% where the editor controls sit. For example, a 1080-pixel-high screen
        // gives a 648-row texture starting at row 432.
-       texture.ReadPixels ( new Rect(0, (int)(0.4f*Screen.height), Screen.width, Screen.height), 0, 0);
+       texture.ReadPixels ( new Rect(0, (int)(0.4f*Screen.height), Screen.width, height), 0, 0);
        texture.Apply();
 
        yield return 0;		
@@ -312,7 +312,7 @@ public class LE_UserBricksManager : MonoBehaviour {
 		
        Texture2D texture = new  Texture2D (width,height,TextureFormat.RGB24, false);
 		
-       texture.ReadPixels ( new Rect(0, (int)(0.4f*Screen.height), Screen.width, Screen.height), 0, 0);
+       texture.ReadPixels ( new Rect(0, (int)(0.4f*Screen.height), Screen.width, height), 0, 0);
        texture.Apply();
 
        yield return 0;		

@@ -84,6 +84,14 @@ public class EditorTests : GameTest
 		BrickContainer p = d.BricksTypeList.Single(b => b.role != Role.Inactive);
 		Assert.Equal((Role.RandomRole, GameManager.BrickSprite.Green, true), (p.role, p.sprite, p.physics));
 		Assert.Equal(Painted.Single().transform.position, p.position);
+		// Screenshot mode: Save writes the top 60% of the screen to Mine.png in the working folder, reading inside the screen
+		string cwd = Directory.GetCurrentDirectory();
+		GameManager.SCREENSHOTMODE = true;
+		Directory.SetCurrentDirectory(Dir);
+		try { Run("tap OK\ngui Save\nframes 2"); }
+		finally { GameManager.SCREENSHOTMODE = false; Directory.SetCurrentDirectory(cwd); }
+		Assert.True(File.Exists(Path.Combine(Dir, "Mine.png")));
+		Assert.False(Saw("out of bounds"));
 	}
 
 	[Fact] // job 12: a saved level is listed; Edit opens it with its bricks; Play shows only its painted bricks; Delete removes it
@@ -130,6 +138,7 @@ public class EditorTests : GameTest
 		Assert.Equal("OK Up", Text("CustomMessage(Clone)"));
 		Assert.Equal(File.ReadAllText(File_("Up")), File.ReadAllText(Path.Combine(got, "Up.xml")));
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(Path.Combine(got, "Up.png")).Take(4));
+		Assert.False(Saw("out of bounds"));
 	}
 
 	[Fact] // job 13 rule: under minValidBricks, or with no breakable brick, the level is saved but not sent

@@ -78,7 +78,13 @@ namespace UnityEngine
         public override int height => h;
 
         // The stand-in draws nothing, so what is read from the screen is blank and the pixels stay as they are.
-        public void ReadPixels(Rect source, int destX, int destY) { }
+        // As in Unity, a rectangle outside the screen, or one that does not fit the texture at destX, destY, is an error.
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            if (source.x < 0 || source.y < 0 || source.x + source.width > Screen.width || source.y + source.height > Screen.height
+                || destX < 0 || destY < 0 || destX + source.width > w || destY + source.height > h)
+                Debug.LogError("Trying to read pixels out of bounds");
+        }
         public void Apply() { }
 
         /// <summary>A valid PNG of this size, all black.</summary>
