@@ -397,7 +397,7 @@ public class LE_UserBricksManager : MonoBehaviour {
 			}
 			/*Why destrutible? Because we do not want a user to create a level with all
 			 * bricks indestructibles*/
-			if(tmp.getRole()!=(int)GameManager.BrickRole.Inactive){
+			if(tmp!=null && tmp.getRole()!=(int)GameManager.BrickRole.Inactive){
 				nTotalBricks++;
 				//We need a minimum of 1 destrutible (non hard) base
 				if(tmp.getRole()!=(int)GameManager.BrickRole.Indestructible && tmp.getRole()!=(int)GameManager.BrickRole.HardBrick ){

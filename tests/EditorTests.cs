@@ -185,7 +185,14 @@ public class EditorTests : GameTest
 			var row = Bricks().Take(3).ToList();
 			Run("gui Moving\nslider VDir 0.5\nslider Speed 2\nslider RotSpeed 30\n" + Green + Tap(row[0]));
 			Run("gui Circle\nslider Radius 3\nslider 1 4\n" + Tap(row[1]));
-			Run("gui Fixed\ngui Select\n" + Tap(row[2]) + "gui Clone\ntext Adm\ngui Save\ntap OK");
+			Run("gui Fixed\ngui Select\n" + Tap(row[2]) + "gui Clone\ntext Adm\ngui Save");
+			// Still selecting: a touch on the message's OK in the frame Clone is pressed clones the button, which is no brick
+			Vector2 ok = Camera.main.WorldToScreenPoint(Obj("OKButton").transform.position);
+			HostInput.Touch(TouchPhase.Began, ok);
+			HostInput.Touch(TouchPhase.Ended, ok);
+			Run("gui Clone\ngui Save");
+			Assert.Equal("Saved!", Text("CustomMessage(Clone)"));
+			Run("tap OK");
 			Assert.Equal(Role.Inactive, row[2].role);
 			Vector3[] at = row.Select(b => b.transform.position).ToArray();
 			LevelData d = Read("Adm")._lData;
