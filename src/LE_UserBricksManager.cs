@@ -227,10 +227,12 @@ public class LE_UserBricksManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// lastBrick is set only by checkTouch, so a brick has to be touched first. Instantiate copies
-	/// the transform, so the clone sits where the original is.
+	/// lastBrick is set only by checkTouch, so a brick has to be touched first; until then Clone does
+	/// nothing. Instantiate copies the transform, so the clone sits where the original is.
 	/// </summary>
 	private void Clone(){
+		if(lastBrick == null)
+			return;
 		GameObject tmp = (GameObject)Instantiate(lastBrick);
 		tmp.transform.gameObject.SendMessage("setRole",actualRole);
 		tmp.transform.gameObject.SendMessage("setSpriteS",actualSprite);
