@@ -227,10 +227,12 @@ public class LE_UserBricksManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// lastBrick is set only by checkTouch, so a brick has to be touched first. Instantiate copies
-	/// the transform, so the clone sits where the original is.
+	/// lastBrick is set only by checkTouch, so a brick has to be touched first; until then Clone does
+	/// nothing. Instantiate copies the transform, so the clone sits where the original is.
 	/// </summary>
 	private void Clone(){
+		if(lastBrick == null)
+			return;
 		GameObject tmp = (GameObject)Instantiate(lastBrick);
 		tmp.transform.gameObject.SendMessage("setRole",actualRole);
 		tmp.transform.gameObject.SendMessage("setSpriteS",actualSprite);
@@ -290,7 +292,7 @@ public class LE_UserBricksManager : MonoBehaviour {
        // ReadPixels counts rows from the bottom of the screen, so starting at 0.4 of the height
        // skips the bottom 40% where the editor controls sit. For example, a 1080-pixel-high screen
        // gives a 648-row texture starting at row 432.
-       texture.ReadPixels ( new Rect(0, (int)(0.4f*Screen.height), Screen.width, Screen.height), 0, 0);
+       texture.ReadPixels ( new Rect(0, (int)(0.4f*Screen.height), Screen.width, height), 0, 0);
        texture.Apply();
 
        yield return 0;		
@@ -312,7 +314,7 @@ public class LE_UserBricksManager : MonoBehaviour {
 		
        Texture2D texture = new  Texture2D (width,height,TextureFormat.RGB24, false);
 		
-       texture.ReadPixels ( new Rect(0, (int)(0.4f*Screen.height), Screen.width, Screen.height), 0, 0);
+       texture.ReadPixels ( new Rect(0, (int)(0.4f*Screen.height), Screen.width, height), 0, 0);
        texture.Apply();
 
        yield return 0;		
@@ -397,7 +399,7 @@ public class LE_UserBricksManager : MonoBehaviour {
 			}
 			/*Why destrutible? Because we do not want a user to create a level with all
 			 * bricks indestructibles*/
-			if(tmp.getRole()!=(int)GameManager.BrickRole.Inactive){
+			if(tmp!=null && tmp.getRole()!=(int)GameManager.BrickRole.Inactive){
 				nTotalBricks++;
 				//We need a minimum of 1 destrutible (non hard) base
 				if(tmp.getRole()!=(int)GameManager.BrickRole.Indestructible && tmp.getRole()!=(int)GameManager.BrickRole.HardBrick ){

@@ -84,6 +84,14 @@ public class EditorTests : GameTest
 		BrickContainer p = d.BricksTypeList.Single(b => b.role != Role.Inactive);
 		Assert.Equal((Role.RandomRole, GameManager.BrickSprite.Green, true), (p.role, p.sprite, p.physics));
 		Assert.Equal(Painted.Single().transform.position, p.position);
+		// Screenshot mode: Save writes the top 60% of the screen to Mine.png in the working folder, reading inside the screen
+		string cwd = Directory.GetCurrentDirectory();
+		GameManager.SCREENSHOTMODE = true;
+		Directory.SetCurrentDirectory(Dir);
+		try { Run("tap OK\ngui Save\nframes 2"); }
+		finally { GameManager.SCREENSHOTMODE = false; Directory.SetCurrentDirectory(cwd); }
+		Assert.True(File.Exists(Path.Combine(Dir, "Mine.png")));
+		Assert.False(Saw("out of bounds"));
 	}
 
 	[Fact] // job 12: a saved level is listed; Edit opens it with its bricks; Play shows only its painted bricks; Delete removes it
@@ -130,6 +138,7 @@ public class EditorTests : GameTest
 		Assert.Equal("OK Up", Text("CustomMessage(Clone)"));
 		Assert.Equal(File.ReadAllText(File_("Up")), File.ReadAllText(Path.Combine(got, "Up.xml")));
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(Path.Combine(got, "Up.png")).Take(4));
+		Assert.False(Saw("out of bounds"));
 	}
 
 	[Fact] // job 13 rule: under minValidBricks, or with no breakable brick, the level is saved but not sent
@@ -176,7 +185,14 @@ public class EditorTests : GameTest
 			var row = Bricks().Take(3).ToList();
 			Run("gui Moving\nslider VDir 0.5\nslider Speed 2\nslider RotSpeed 30\n" + Green + Tap(row[0]));
 			Run("gui Circle\nslider Radius 3\nslider 1 4\n" + Tap(row[1]));
-			Run("gui Fixed\ngui Select\n" + Tap(row[2]) + "gui Clone\ntext Adm\ngui Save\ntap OK");
+			Run("gui Fixed\ngui Select\n" + Tap(row[2]) + "gui Clone\ntext Adm\ngui Save");
+			// Still selecting: a touch on the message's OK in the frame Clone is pressed clones the button, which is no brick
+			Vector2 ok = Camera.main.WorldToScreenPoint(Obj("OKButton").transform.position);
+			HostInput.Touch(TouchPhase.Began, ok);
+			HostInput.Touch(TouchPhase.Ended, ok);
+			Run("gui Clone\ngui Save");
+			Assert.Equal("Saved!", Text("CustomMessage(Clone)"));
+			Run("tap OK");
 			Assert.Equal(Role.Inactive, row[2].role);
 			Vector3[] at = row.Select(b => b.transform.position).ToArray();
 			LevelData d = Read("Adm")._lData;
