@@ -57,14 +57,17 @@ public class CustomMenu : MonoBehaviour {
 					if(cl)
 					{
 						// Buttons are told apart by name, so two with the same name count as one.
-						if(cl.name.CompareTo(clicked.name) != 0)
+						if(!clicked || cl.name.CompareTo(clicked.name) != 0)
 						{
-							clicked.SendMessage("EndClick", false);
+							if(clicked)
+							{
+								clicked.SendMessage("EndClick", false);
+							}
 							clicked = cl.gameObject;
 							clicked.SendMessage("StartClick");
 						}
 					}
-					else
+					else if(clicked)
 					{
 						clicked.SendMessage("EndClick", false);
 					}

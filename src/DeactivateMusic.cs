@@ -15,10 +15,12 @@ public class DeactivateMusic : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Toggles the stored setting, then reads it back so the icon follows GameManager.
+	/// A completed click toggles the stored setting, then reads it back so the icon follows
+	/// GameManager. A cancelled press changes nothing.
 	/// </summary>
-	void EndClick()
+	void EndClick(bool complete)
 	{
+		if (!complete) return;
 		GameManager.setMusicEnabled (!GameManager.MUSIC);
 		if (GameManager.MUSIC) {
 			ren.sprite = m_enabled;

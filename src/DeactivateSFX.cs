@@ -15,10 +15,12 @@ public class DeactivateSFX : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Toggles the stored setting, then reads it back so the icon follows GameManager.
+	/// A completed click toggles the stored setting, then reads it back so the icon follows
+	/// GameManager. A cancelled press changes nothing.
 	/// </summary>
-	void EndClick()
+	void EndClick(bool complete)
 	{
+		if (!complete) return;
 		GameManager.setSFXEnabled (!GameManager.SFX);
 		if (GameManager.SFX) {
 			ren.sprite = s_enabled;

@@ -78,13 +78,15 @@ public class Menu : MonoBehaviour {
 							// Objects are compared by name, so objects sharing a name count as the
 							// same button. Sliding onto a different one moves the pressed state,
 							// and sliding off releases it.
-							if(hit.name.CompareTo(clicked.name) != 0) {
-								clicked.SendMessage("EndClick", false);
+							if(!clicked || hit.name.CompareTo(clicked.name) != 0) {
+								if(clicked) {
+									clicked.SendMessage("EndClick", false);
+								}
 								clicked = hit.gameObject;
 								clicked.SendMessage("StartClick");
 							}
 						}
-						else {
+						else if(clicked) {
 							clicked.SendMessage("EndClick", false);
 						}
 					}

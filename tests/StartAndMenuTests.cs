@@ -65,13 +65,15 @@ public class StartAndMenuTests : GameTest
 		Assert.True(P.Quit);
 	}
 
-	// Job 2 (no-ads branch) and 19 (timed message): no-ads bought in the store; Escape then quits without an ad.
+	// Job 2 (no-ads branch) and 19 (timed message): no-ads bought in the store after a drag from empty space
+	// across Restore; Escape then quits without an ad.
 	[Fact]
 	public void EscapeQuitsAtOnceWhenNoAdsOwned()
 	{
 		StoreBilling.MarkPaidForTest("no_ads");
-		try { Start("frames 400\ntap Shop\ntap No Ads"); }
+		try { Start("frames 400\ntap Shop\ndrag 0 -3 0 -12\ntap No Ads"); }
 		finally { StoreBilling.Reset(); }
+		Assert.False(Saw("ERROR"));
 		Assert.Equal("Purchase completed!", Text("TimedMessage(Clone)"));
 		Run("frames 250");
 		Assert.Null(Obj("TimedMessage(Clone)"));
@@ -83,11 +85,13 @@ public class StartAndMenuTests : GameTest
 		Assert.False(Saw("interstitial"));
 	}
 
-	// Job 3: Music/SFX flip sprite and setting, remembered by the next run, which stays silent in menus and levels.
+	// Job 3: Music/SFX flip sprite and setting on a tap, not on a drag off them, remembered by the next run, which
+	// stays silent in menus and levels.
 	[Fact]
 	public void SoundSettingsFlipAndAreRemembered()
 	{
-		Start("frames 400\ntap Music\ntap SFX");
+		Start("frames 400\ndrag 0 -12 0 -14\ndrag -6 -13.5 -6 -10\ndrag 6 -13.5 6 -10\ntap Music\ntap SFX");
+		Assert.False(Saw("ERROR"));
 		Assert.Equal("music off", Body(Obj("Music")));
 		Assert.Equal("sfx off", Body(Obj("SFX")));
 		Assert.False(GameManager.MUSIC || GameManager.SFX);
