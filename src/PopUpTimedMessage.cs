@@ -64,9 +64,8 @@ public class PopUpTimedMessage : MonoBehaviour
                 Color c = ren.color;
                 ren.color = new Color(c.r, c.g, c.b, 0.5f);
                 Color tc = messageText.color;
-                // Alpha is actualTimeHiding * 100 / timeHiding, so with 2 seconds left and
-                // timeHiding 2 it is 100 and clamps to opaque until very near the end.
-                messageText.color = new Color(tc.r, tc.g, tc.b, actualTimeHiding * 100 / timeHiding);
+                // Alpha is the share of timeHiding left, so the text fades out.
+                messageText.color = new Color(tc.r, tc.g, tc.b, actualTimeHiding / timeHiding);
             }
             else
             {

@@ -65,7 +65,7 @@ public class StartAndMenuTests : GameTest
 		Assert.True(P.Quit);
 	}
 
-	// Job 2 (no-ads branch) and 19 (timed message): no-ads bought in the store after a drag from empty space
+	// Job 2 (no-ads branch) and 19 (timed message, fading): no-ads bought in the store after a drag from empty space
 	// across Restore; Escape then quits without an ad.
 	[Fact]
 	public void EscapeQuitsAtOnceWhenNoAdsOwned()
@@ -75,7 +75,9 @@ public class StartAndMenuTests : GameTest
 		finally { StoreBilling.Reset(); }
 		Assert.False(Saw("ERROR"));
 		Assert.Equal("Purchase completed!", Text("TimedMessage(Clone)"));
-		Run("frames 250");
+		Run("frames 150");
+		Assert.InRange(Obj("TimedMessage(Clone)").GetComponent<TextMesh>().color.a, 0.6f, 0.9f);
+		Run("frames 100");
 		Assert.Null(Obj("TimedMessage(Clone)"));
 		Run("key Escape\nframes 2");
 		Assert.Equal("MainMenu", Engine.CurrentScene);
