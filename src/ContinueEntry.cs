@@ -60,8 +60,9 @@ public class ContinueEntry : MonoBehaviour {
 			noButton.SendMessage("Clicked");
 		}
 		// Touch on devices, mouse only in the Windows editor. Other platforms get no input here.
+		// Only the first frame of a press counts.
 		if ((platform == RuntimePlatform.Android) || (platform == RuntimePlatform.IPhonePlayer)) {
-			if (Input.touchCount > 0) {
+			if (Input.touchCount > 0 && Input.GetTouch (0).phase == TouchPhase.Began) {
 				checkTouch(Input.GetTouch (0).position);
 			}
 		} else if (platform == RuntimePlatform.WindowsEditor) {

@@ -414,6 +414,10 @@ public class PlayTests : GameTest
 		Assert.Equal(GameManager.timeScaleOnLose, Time.timeScale);
 		Assert.Equal("x100", Text("Coins"));
 		Assert.NotNull(Text("Timer"));
+		Vector2 yes = Camera.main.WorldToScreenPoint(Obj("YesButton").transform.position); // a finger slid onto Yes, not a tap
+		HostInput.Touch(TouchPhase.Moved, yes); HostInput.Touch(TouchPhase.Stationary, yes); HostInput.Touch(TouchPhase.Ended, yes);
+		Run("frames 4");
+		Assert.Equal(150, PlayerPrefs.GetInt("coins"));
 		Run("tap Yes\nframes 3");
 		Assert.Equal((50, 3, 1f), (PlayerPrefs.GetInt("coins"), GameManager.getLives(), Time.timeScale));
 		Assert.Null(Obj("ContinueEntry(Clone)"));
