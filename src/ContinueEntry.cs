@@ -66,8 +66,7 @@ public class ContinueEntry : MonoBehaviour {
 				checkTouch(Input.GetTouch (0).position);
 			}
 		} else if (platform == RuntimePlatform.WindowsEditor) {
-			// GetMouseButton stays true while held, so Clicked is sent every frame until release.
-			if (Input.GetMouseButton(0)) {
+			if (Input.GetMouseButtonDown(0)) {
 				checkTouch(Input.mousePosition);
 			}
 		}

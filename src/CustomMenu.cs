@@ -87,9 +87,8 @@ public class CustomMenu : MonoBehaviour {
 		}
 		else if (platform == RuntimePlatform.WindowsEditor)
 		{
-			// In the editor, holding the mouse sends EndClick(true) every frame with no
-			// StartClick.
-			if (Input.GetMouseButton(0))
+			// In the editor, pressing the mouse sends EndClick(true) once, with no StartClick.
+			if (Input.GetMouseButtonDown(0))
 			{
 				Collider2D cl = checkTouch(Input.mousePosition);
 				if(cl)

@@ -361,8 +361,8 @@ public class LevelsMenu : MonoBehaviour {
 			}
 		}
 		else if(this.platform == RuntimePlatform.WindowsEditor) {
-			// The held button fires EndClick(true) every frame, without StartClick.
-			if(Input.GetMouseButton(0)) {
+			// A press fires EndClick(true) once, without StartClick.
+			if(Input.GetMouseButtonDown(0)) {
 				Collider2D hit = checkTouch(Input.mousePosition);
 				if ( hit ) {
 					clicked = hit.gameObject;

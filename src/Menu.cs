@@ -104,7 +104,7 @@ public class Menu : MonoBehaviour {
 				}
 			}
 			else if(this.platform == RuntimePlatform.WindowsEditor) {
-				if(Input.GetMouseButton(0)) {
+				if(Input.GetMouseButtonDown(0)) {
 					Collider2D hit = checkTouch(Input.mousePosition);
 					if ( hit ) {
 						hit.SendMessage("EndClick", true);

@@ -227,7 +227,7 @@ public class PacksMenu : MonoBehaviour {
                 }
             }
         }
-        else if (platform == RuntimePlatform.WindowsEditor && Input.GetMouseButton(0))
+        else if (platform == RuntimePlatform.WindowsEditor && Input.GetMouseButtonDown(0))
         {
             Vector3 mousePos = Input.mousePosition;
             Collider2D hit = checkTouch(mousePos);

@@ -29,7 +29,7 @@ namespace UnityEngine
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static Touch[] current = new Touch[0];
         static Vector2 lastTouch, mouse;
-        static bool held;
+        static bool held, wasHeld;
         internal static Vector3 accel;
 
         public static int touchCount => current.Length;
@@ -37,6 +37,7 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => current[index];
         public static Vector3 mousePosition => mouse;
         public static bool GetMouseButton(int button) => button == 0 && held;
+        public static bool GetMouseButtonDown(int button) => button == 0 && held && !wasHeld;
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
         public static bool anyKey => keys.Count > 0 || held || current.Length > 0;
         public static Vector3 acceleration => accel;
@@ -52,6 +53,7 @@ namespace UnityEngine
                 lastTouch = pos;
                 current = new[] { t };
             }
+            wasHeld = held;
             if (mouseQueue.Count > 0)
             {
                 var (d, pos) = mouseQueue.Dequeue();
@@ -72,7 +74,7 @@ namespace UnityEngine
         {
             EndFrame();
             touchQueue.Clear(); mouseQueue.Clear(); pendingKeys.Clear(); pendingAxes.Clear();
-            held = false; mouse = lastTouch = Vector2.zero; accel = Vector3.zero;
+            held = wasHeld = false; mouse = lastTouch = Vector2.zero; accel = Vector3.zero;
         }
     }
 }
