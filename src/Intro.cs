@@ -45,7 +45,7 @@ public class Intro : MonoBehaviour {
 		alpha += fadeDir * fadeSpeed * Time.deltaTime;
 		
 		// rotation of game icon
-		transform.Rotate(0, 0, 45f*Time.deltaTime);
+		icon.transform.Rotate(0, 0, 45f*Time.deltaTime);
 		
 		// The guard makes LoadMenu start once only; once it is running, a touch or click can no
 		// longer skip ahead.

@@ -61,6 +61,7 @@ public class MenuFactory : MonoBehaviour {
 	public void InstantiateTimedCustomMessage(string message, float time) {
 		GameObject go = (GameObject)Instantiate(this.customTimedMessageEntry);
 		go.SendMessage("setMessage", message);
+		go.GetComponent<PopUpTimedMessage>().timeToHide = time;
 	}
 
 	public void InstantiateLoadingMessage(string message) {
@@ -69,6 +70,7 @@ public class MenuFactory : MonoBehaviour {
 		GameObject loading = GameObject.Find ("LoadingMessage(Clone)") as GameObject;
 		if(!loading) {
 			GameObject go = (GameObject)Instantiate(this.loadingMessageEntry);
+			go.GetComponent<TextMesh>().text = message;
 		}
 	}
 
