@@ -57,14 +57,17 @@ public class CustomMenu : MonoBehaviour {
 					if(cl)
 					{
 						// Buttons are told apart by name, so two with the same name count as one.
-						if(cl.name.CompareTo(clicked.name) != 0)
+						if(!clicked || cl.name.CompareTo(clicked.name) != 0)
 						{
-							clicked.SendMessage("EndClick", false);
+							if(clicked)
+							{
+								clicked.SendMessage("EndClick", false);
+							}
 							clicked = cl.gameObject;
 							clicked.SendMessage("StartClick");
 						}
 					}
-					else
+					else if(clicked)
 					{
 						clicked.SendMessage("EndClick", false);
 					}
@@ -84,9 +87,8 @@ public class CustomMenu : MonoBehaviour {
 		}
 		else if (platform == RuntimePlatform.WindowsEditor)
 		{
-			// In the editor, holding the mouse sends EndClick(true) every frame with no
-			// StartClick.
-			if (Input.GetMouseButton(0))
+			// In the editor, pressing the mouse sends EndClick(true) once, with no StartClick.
+			if (Input.GetMouseButtonDown(0))
 			{
 				Collider2D cl = checkTouch(Input.mousePosition);
 				if(cl)

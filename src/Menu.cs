@@ -78,13 +78,15 @@ public class Menu : MonoBehaviour {
 							// Objects are compared by name, so objects sharing a name count as the
 							// same button. Sliding onto a different one moves the pressed state,
 							// and sliding off releases it.
-							if(hit.name.CompareTo(clicked.name) != 0) {
-								clicked.SendMessage("EndClick", false);
+							if(!clicked || hit.name.CompareTo(clicked.name) != 0) {
+								if(clicked) {
+									clicked.SendMessage("EndClick", false);
+								}
 								clicked = hit.gameObject;
 								clicked.SendMessage("StartClick");
 							}
 						}
-						else {
+						else if(clicked) {
 							clicked.SendMessage("EndClick", false);
 						}
 					}
@@ -102,7 +104,7 @@ public class Menu : MonoBehaviour {
 				}
 			}
 			else if(this.platform == RuntimePlatform.WindowsEditor) {
-				if(Input.GetMouseButton(0)) {
+				if(Input.GetMouseButtonDown(0)) {
 					Collider2D hit = checkTouch(Input.mousePosition);
 					if ( hit ) {
 						hit.SendMessage("EndClick", true);
