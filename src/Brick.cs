@@ -61,7 +61,7 @@ public class Brick : MonoBehaviour
 
     public void setRotation(float angle)
     {
-        transform.Rotate(Vector3.back, (float)angle);
+        transform.Rotate(Vector3.back, angle);
     }
 
     private void setMovingBrick()

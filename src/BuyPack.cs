@@ -8,7 +8,7 @@ public class BuyPack : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		numberOfCoins = gameObject.transform.FindChild("Coins").
-			GetComponent<TextMesh>() as TextMesh;
+			GetComponent<TextMesh>();
 		// Shows the pack price from GameManager as "x <cost>".
 		numberOfCoins.text = "x " + GameManager.getPackCost ();
 	}

@@ -12,11 +12,11 @@ public class ContinueEntry : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		timerText = gameObject.transform.FindChild("Timer").
-			GetComponent<TextMesh>() as TextMesh;
+			GetComponent<TextMesh>();
 		// "#.##" drops trailing and leading zeros: 8 shows as "8", 7.5 as "7.5", 0.5 as ".5".
 		timerText.text = timer.ToString("#.##");
 		numberOfCoins = gameObject.transform.FindChild("Coins").
-			GetComponent<TextMesh>() as TextMesh;
+			GetComponent<TextMesh>();
 	}
 
 	void setCoins(int coins)

@@ -22,8 +22,7 @@ public class CustomMenu : MonoBehaviour {
 		//Get the position of the clicked object
 		Vector3 wp = GetWorldPositionOnPlane(pos, transform.position.z);
 		Vector2 touchPos = new Vector2(wp.x, wp.y);
-		Collider2D cl = Physics2D.OverlapPoint(touchPos);
-		return cl;
+		return Physics2D.OverlapPoint(touchPos);
 	}
 
 	// Update is called once per frame

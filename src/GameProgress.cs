@@ -89,7 +89,7 @@ public class GameProgress
     /// </summary>
     public void MergeWith(GameProgress other)
     {
-        this.setEndlessHighScore(Mathf.Max(new int[2] { getEndlessHighScore(), other.getEndlessHighScore() }));
+        this.setEndlessHighScore(Mathf.Max(getEndlessHighScore(), other.getEndlessHighScore()));
         if (this.getLevelEditorUnlocked() || other.getLevelEditorUnlocked())
         {
             this.setLevelEditorUnlocked(1);

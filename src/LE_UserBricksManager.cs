@@ -216,10 +216,9 @@ public class LE_UserBricksManager : MonoBehaviour {
 				rotationSpeed = GUI.HorizontalSlider(_spacingSlide, rotationSpeed, 0f, 90f);
 				GUI.Label(_spacingLabel,"RotSpeed");
 				
-				float tmp = GUI.HorizontalSlider(_NBricksSlide, (float)nBricksAround , 1, 20);
 				// The cast truncates, so 20 is reached only with the slider at its right end. The
 				// range stays 1 to 20.
-				nBricksAround = (int)tmp;
+				nBricksAround = (int)GUI.HorizontalSlider(_NBricksSlide, nBricksAround , 1, 20);
 				GUI.Label(_NBricksLabel,nBricksAround.ToString());
 				
 			}
@@ -267,7 +266,7 @@ public class LE_UserBricksManager : MonoBehaviour {
 		
 		// The whole screen is captured here, unlike the post and local screenshots, which keep
 		// only the top 60%.
-		Texture2D texture = new  Texture2D ((int)Screen.width, Screen.height, TextureFormat.RGB24, false);
+		Texture2D texture = new  Texture2D (Screen.width, Screen.height, TextureFormat.RGB24, false);
 		
 		texture.ReadPixels ( new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 	    texture.Apply();

@@ -240,16 +240,12 @@ public class LevelsMenu : MonoBehaviour {
 		if(GameManager.levelType == GameManager.LevelType.UserLevels) {
 			string directoryPath = Application.persistentDataPath;
 
-			System.IO.DirectoryInfo di = new DirectoryInfo(directoryPath);
+			DirectoryInfo di = new DirectoryInfo(directoryPath);
 
-			FileInfo[] fi = di.GetFiles("*.*");
-
-			this.levelsInfo = fi;
+			this.levelsInfo = di.GetFiles("*.*");
 		}
 		else {
-			UnityEngine.Object[] filesArray;
-
-			filesArray = Resources.LoadAll(GameManager.levelsPath);
+			UnityEngine.Object[] filesArray = Resources.LoadAll(GameManager.levelsPath);
 
 			// Every asset under levelsPath must be a TextAsset, because the foreach cast throws
 			// otherwise.
@@ -290,8 +286,7 @@ public class LevelsMenu : MonoBehaviour {
 	Collider2D checkTouch(Vector3 pos) {
 		Vector3 wp = GetWorldPositionOnPlane(pos, this.transform.position.z);
 		Vector2 touchPos = new Vector2(wp.x, wp.y);
-		Collider2D hit = Physics2D.OverlapPoint( touchPos );
-		return hit;
+		return Physics2D.OverlapPoint( touchPos );
 	}
 	
 	/// <summary>

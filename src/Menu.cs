@@ -44,8 +44,7 @@ public class Menu : MonoBehaviour {
 	Collider2D checkTouch(Vector3 pos) {
 		Vector3 wp = GetWorldPositionOnPlane(pos, this.transform.position.z);
 		Vector2 touchPos = new Vector2(wp.x, wp.y);
-		Collider2D hit = Physics2D.OverlapPoint( touchPos );
-		return hit;
+		return Physics2D.OverlapPoint( touchPos );
 	}
 	
 	void Update() {

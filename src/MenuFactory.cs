@@ -42,15 +42,15 @@ public class MenuFactory : MonoBehaviour {
 
 	
 	public void InstantiateGameOverEntry() {
-		GameObject go = (GameObject)Instantiate(this.gameOverEntry);
+		Instantiate(this.gameOverEntry);
 	}
 
 	public void InstantiateBuyEditorEntry() {
-		GameObject go = (GameObject)Instantiate(this.buyEditorEntry);
+		Instantiate(this.buyEditorEntry);
 	}
 
 	public void InstantiateBuyPackEntry() {
-		GameObject go = (GameObject)Instantiate(this.buyPackEntry);
+		Instantiate(this.buyPackEntry);
 	}
 
 	public void InstantiateCustomMessage(string message) {
@@ -67,7 +67,7 @@ public class MenuFactory : MonoBehaviour {
 	public void InstantiateLoadingMessage(string message) {
 		// Relies on Unity naming clones "<prefab>(Clone)", so a second loading popup appears only
 		// if the prefab is named differently.
-		GameObject loading = GameObject.Find ("LoadingMessage(Clone)") as GameObject;
+		GameObject loading = GameObject.Find ("LoadingMessage(Clone)");
 		if(!loading) {
 			GameObject go = (GameObject)Instantiate(this.loadingMessageEntry);
 			go.GetComponent<TextMesh>().text = message;
@@ -75,7 +75,7 @@ public class MenuFactory : MonoBehaviour {
 	}
 
 	public void InstantiateUpdateEntry() {
-		GameObject go = (GameObject)Instantiate(this.updateEntry);
+		Instantiate(this.updateEntry);
 	}
 
 	/// <summary>
@@ -83,26 +83,26 @@ public class MenuFactory : MonoBehaviour {
 	/// </summary>
 	public void InstantiateTutorialEntry(int number) {
 		if(number == 1) {
-			GameObject go = (GameObject)Instantiate(this.tutorial01Entry);
+			Instantiate(this.tutorial01Entry);
 		}
 		else if(number == 2) {
-			GameObject go = (GameObject)Instantiate(this.tutorial02Entry);
+			Instantiate(this.tutorial02Entry);
 		}
 		else if(number == 3) {
-			GameObject go = (GameObject)Instantiate(this.tutorial03Entry);
+			Instantiate(this.tutorial03Entry);
 		}
 		else if(number == 4) {
-			GameObject go = (GameObject)Instantiate(this.tutorial04Entry);
+			Instantiate(this.tutorial04Entry);
 		}
 		else if(number == 5) {
-			GameObject go = (GameObject)Instantiate(this.tutorial05Entry);
+			Instantiate(this.tutorial05Entry);
 		}
 		else if(number == 6) {
-			GameObject go = (GameObject)Instantiate(this.tutorial06Entry);
+			Instantiate(this.tutorial06Entry);
 		}
 	}
 
 	public void InstantiateChooseLeaderBoard() {
-		GameObject go = (GameObject)Instantiate(this.leaderboardEntry);
+		Instantiate(this.leaderboardEntry);
 	}
 }

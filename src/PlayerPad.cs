@@ -34,9 +34,7 @@ public class PlayerPad : MonoBehaviour {
 	
 	void setScaleX(float factor)
 	{
-		float c = boxCollider.size.x;
-		float d = boxCollider.size.y;
-		boxCollider.size = new Vector2(c*factor, d);
+		boxCollider.size = new Vector2(boxCollider.size.x*factor, boxCollider.size.y);
 	}
 	
     public Vector3 GetWorldPositionOnPlane(Vector3 screenPosition, float z)
@@ -55,7 +53,7 @@ public class PlayerPad : MonoBehaviour {
 	void Update () {
 		foreach (Touch touch in Input.touches){
 			Vector3 mouse_pos = GetWorldPositionOnPlane(touch.position, transform.position.z );
-			Vector3 object_pos = (Vector3)this.gameObject.transform.position;
+			Vector3 object_pos = this.gameObject.transform.position;
 			mouse_pos.y = object_pos.y;
 			mouse_pos.z = object_pos.z;
 			if(touch.phase == TouchPhase.Ended)

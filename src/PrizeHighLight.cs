@@ -28,7 +28,7 @@ public class PrizeHighLight : MonoBehaviour {
         
         // The pulse ranges over plus or minus floatSpan/2. With floatSpan 0.2 and base scale 1, it
         // swings between 0.9 and 1.1, with a period of 2π/speed seconds.
-        float floater = (float)((Mathf.Sin(Time.time * speed) * floatSpan) / 2.0d);
+        float floater = Mathf.Sin(Time.time * speed) * floatSpan / 2.0f;
         
         transform.localScale = new Vector3(scaleX + floater, scaleY + floater, 1);
 

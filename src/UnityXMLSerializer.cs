@@ -24,8 +24,8 @@ public static class UnityXMLSerializer {
 		// A missing file yields default(T), which is null for classes. Malformed XML throws.
 		if(!File.Exists(readPath)){return default(T);}
 		XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
-		System.IO.FileStream reader = File.OpenRead(readPath);
+		FileStream reader = File.OpenRead(readPath);
 		try{return (T)xmlSerializer.Deserialize(XmlReader.Create(reader));}
-		finally{if(reader != null) ((IDisposable)reader).Dispose();}
+		finally{if(reader != null) reader.Dispose();}
 	}
 }
