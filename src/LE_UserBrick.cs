@@ -25,7 +25,7 @@ public class LE_UserBrick : MonoBehaviour {
     public bool isMenu;
     public bool physics;
 
-    LE_UserBricksManager bricksContainer;
+    LE_UserBricksManager bricksManager;
 
     /// <summary>
     /// Default number of hits before the brick counts as broken.
@@ -223,13 +223,13 @@ public class LE_UserBrick : MonoBehaviour {
             role = iRole;
             setSpriteR (role);
         } else
-            bricksContainer.actualRole = role;
+            bricksManager.actualRole = role;
     }
      // Change the sprite of the brick given its color
     private void setSpriteS(GameManager.BrickSprite iSprite) {
         // Menu bricks report their colour to the manager instead of changing it.
         if (isMenu) {
-            bricksContainer.actualSprite =sprite;
+            bricksManager.actualSprite =sprite;
         } else {
             // Normal-role bricks ignore colour and keep the inactive sprite.
             if (role != GameManager.BrickRole.Normal){
@@ -300,7 +300,7 @@ public class LE_UserBrick : MonoBehaviour {
     
     
     private void setBricksManager(LE_UserBricksManager script){
-        bricksContainer = script;
+        bricksManager = script;
     }
     /// <summary>
     /// The int is cast without a range check. A value outside the enum gets the red default sprite.
@@ -310,6 +310,6 @@ public class LE_UserBrick : MonoBehaviour {
             role =(GameManager.BrickRole) iRole;
             setSpriteR (role);
         } else
-            bricksContainer.actualRole = role;
+            bricksManager.actualRole = role;
     }
 }

@@ -59,23 +59,18 @@ public class PacksMenu : MonoBehaviour {
         float startY = halfHeightWorldSpace;
         float levelEntryXSpacing = 2*halfWidthWorldSpace/2;
         float levelEntryYSpacing = 2*halfHeightWorldSpace/4;
-        int j;
-
-        int count;
-        j = 0;
-        int i = 0;
-        count = 0;
+        int i = 0, j = 0, count = 0;
 		foreach (TextAsset fi in files)
 		{
             if (fi.name.Contains("meta")) continue;
 
             string[] entryData = fi.name.Split('_');
             string order = entryData[0];
-            string level3num = entryData[1];
+            string packName = entryData[1];
             // The user-submitted pack is never listed here.
-            if (level3num.CompareTo(GameManager.userSubmittedPack) == 0) continue;
+            if (packName.CompareTo(GameManager.userSubmittedPack) == 0) continue;
 
-            foundPackages[order] = level3num;
+            foundPackages[order] = packName;
 		}
 
         // Starting at j = 1 puts the first entry one spacing below startY, e.g. 10 - 1*5 = 5 with
@@ -140,8 +135,7 @@ public class PacksMenu : MonoBehaviour {
     {
         Vector3 wp = GetWorldPositionOnPlane(pos, transform.position.z );
         Vector2 touchPos = new Vector2(wp.x, wp.y);
-        Collider2D hit = Physics2D.OverlapPoint(touchPos);
-        return hit;
+        return Physics2D.OverlapPoint(touchPos);
     }
 	
 	// Update is called once per frame
