@@ -37,13 +37,13 @@ public class Ball : MonoBehaviour
 
     float Angle()
     {
-        return System.MathF.Atan2(body.velocity.y, body.velocity.x) * 180f / System.MathF.PI;
+        return System.MathF.Atan2(body.velocity.y, body.velocity.x) * Mathf.Rad2Deg;
     }
 
     // Launches the ball towards angle degrees (0 right, 90 up).
     public void Move(float angle)
     {
-        float r = angle * System.MathF.PI / 180f;
+        float r = angle * Mathf.Deg2Rad;
         body.velocity = new Vector2(System.MathF.Cos(r), System.MathF.Sin(r)) * Speed();
         launched = true;
     }

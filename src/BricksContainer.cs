@@ -41,7 +41,7 @@ public class BricksContainer : MonoBehaviour
             for (int i = 0; Shown(c) && i < c.nBricksAround; i++)
             {
                 float a = 360f * i / c.nBricksAround;
-                float r = a * System.MathF.PI / 180f;
+                float r = a * Mathf.Deg2Rad;
                 GameObject g = AddMoving(c, new Vector3(c.x + c.radius * System.MathF.Cos(r), c.y + c.radius * System.MathF.Sin(r), 0f), d, c.speed);
                 g.SendMessage("setCenter", c.position);
                 g.SendMessage("setRadius", c.radius);

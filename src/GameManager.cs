@@ -89,8 +89,8 @@ public static class GameManager {
 	public static int getPackCost() { return packCost; }
 	public static int getEditorCost() { return editorCost; }
 	public static int getEndlessHighScore() { return PlayerPrefs.GetInt(playerScoreString); }
-	public static bool EditorUnlocked() { return PlayerPrefs.GetInt(productIds[2]) == 1; }
-	public static bool NoAdsUnlocked() { return PlayerPrefs.GetInt(productIds[3]) == 1; }
+	public static bool EditorUnlocked() { return PlayerPrefs.GetInt(productIds[(int)BProduct.p_Editor]) == 1; }
+	public static bool NoAdsUnlocked() { return PlayerPrefs.GetInt(productIds[(int)BProduct.p_NoAds]) == 1; }
 	public static void IncreaseCreatedLevels() { SetPref("createdLevels", PlayerPrefs.GetInt("createdLevels") + 1); }
 
 	static void UnlockPack(string order) {
@@ -225,7 +225,7 @@ public static class GameManager {
 			GameObject.Find("Scripts").GetComponent<Initiator>().Init();
 			return;
 		}
-		if (q == "editor") SetPref(productIds[2], 1); else UnlockPack(q);
+		if (q == "editor") SetPref(productIds[(int)BProduct.p_Editor], 1); else UnlockPack(q);
 		ReloadLevel(); // the menus read the unlocks when they are built
 	}
 
@@ -287,8 +287,8 @@ public static class GameManager {
 		GameProgress local = new GameProgress();
 		local.MergeWith(cloud);
 		SetPref(playerScoreString, local.getEndlessHighScore());
-		if (local.getLevelEditorUnlocked()) SetPref(productIds[2], 1);
-		if (local.getNoAdsUnlocked()) SetPref(productIds[3], 1);
+		if (local.getLevelEditorUnlocked()) SetPref(productIds[(int)BProduct.p_Editor], 1);
+		if (local.getNoAdsUnlocked()) SetPref(productIds[(int)BProduct.p_NoAds], 1);
 		// The merge added the cloud's packs to the shared list that local holds; each is saved as unlocked.
 		List<string> packs = packsUnlocked.Distinct().ToList();
 		packsUnlocked.Clear();
