@@ -11,7 +11,7 @@ using UnityEngine.Hosting;
 using Xunit;
 using Role = GameManager.BrickRole;
 
-// Jobs 11-13: the level editor, the player's own levels, upload.
+// The level editor, the player's own levels, upload.
 public class EditorTests : GameTest
 {
 	const string Green = "tap -4.9 2.28\n", Indestructible = "tap -8 3.75\n";
@@ -64,7 +64,7 @@ public class EditorTests : GameTest
 		finally { LevelServerHost.Stop(); Environment.SetEnvironmentVariable("BRICKS_LEVEL_SERVER", null); }
 	}
 
-	[Fact] // job 11: grid and palette; sliders rebuild until the first paint; palette colour paints; Save writes the file and says so
+	[Fact] // Grid and palette; sliders rebuild until the first paint; palette colour paints; Save writes the file and says so
 	public void Editor_PaintAndSave()
 	{
 		OpenEditor();
@@ -94,7 +94,7 @@ public class EditorTests : GameTest
 		Assert.False(Saw("out of bounds"));
 	}
 
-	[Fact] // job 12: a saved level is listed; Edit opens it with its bricks; Play shows only its painted bricks; Delete removes it
+	[Fact] // A saved level is listed; Edit opens it with its bricks; Play shows only its painted bricks; Delete removes it
 	public void MyLevels_EditPlayDelete()
 	{
 		OpenEditor();
@@ -113,7 +113,7 @@ public class EditorTests : GameTest
 		Assert.Null(Obj("LevelEntry(Clone)"));
 	}
 
-	[Fact] // job 12: Shared Levels lists the submitted pack unlocked and plays it without its blank bricks
+	[Fact] // Shared Levels lists the submitted pack unlocked and plays it without its blank bricks
 	public void SharedLevels_ListUnlockedAndPlay()
 	{
 		File.WriteAllText(Path.Combine(Dir, "prefs.txt"), "i\tlevel_editor\t1\n");
@@ -125,7 +125,7 @@ public class EditorTests : GameTest
 		Assert.Equal(11, Played);
 	}
 
-	[Fact] // job 13: Upload saves and posts a valid level with its PNG; the server stores it and its answer is shown
+	[Fact] // Upload saves and posts a valid level with its PNG; the server stores it and its answer is shown
 	public void Upload_SendsToLevelServer()
 	{
 		string got = Path.Combine(Dir, "server");
@@ -141,7 +141,7 @@ public class EditorTests : GameTest
 		Assert.False(Saw("out of bounds"));
 	}
 
-	[Fact] // job 13 rule: under minValidBricks, or with no breakable brick, the level is saved but not sent
+	[Fact] // Under minValidBricks, or with no breakable brick, the level is saved but not sent
 	public void Upload_BelowMinimumSavedNotSent()
 	{
 		string got = Path.Combine(Dir, "server");
@@ -158,7 +158,7 @@ public class EditorTests : GameTest
 		Assert.Null(Obj("CustomMessage(Clone)"));
 	}
 
-	[Fact] // job 13 error path: with no server listening the player says the upload failed
+	[Fact] // With no server listening the player says the upload failed
 	public void Upload_NoServerShowsFailure()
 	{
 		var l = new TcpListener(IPAddress.Loopback, 0);
@@ -175,7 +175,7 @@ public class EditorTests : GameTest
 		Assert.StartsWith("Upload failed: ", Text("CustomMessage(Clone)"));
 	}
 
-	[Fact] // job 11 administrator: Moving, Circle, Select and Clone are saved, load back in the editor and play
+	[Fact] // Administrator: Moving, Circle, Select and Clone are saved, load back in the editor and play
 	public void Admin_MovingCircleClone_SaveLoadPlay()
 	{
 		GameManager.ADMINISTRATOR = true;

@@ -7,7 +7,7 @@ using Xunit;
 using R = GameManager.BrickRole;
 using PR = Prize.PrizeRole;
 
-// Jobs 6-10: play a level, tutorials, end of a level, pause, endless; then the rules they rest on.
+// Play a level, tutorials, end of a level, pause, endless; then the rules they rest on.
 public class PlayTests : GameTest
 {
 	// Opens a level from the main menu; seed: PlayerPrefs "key=value ..." left by an earlier run.
@@ -73,8 +73,8 @@ public class PlayTests : GameTest
 		return p;
 	}
 
-	[Fact] // job 6: world 01 level 01 from the main menu: its bricks appear, a tap launches, the explosions clear it, won
-	public void Job6_PlaysWorld01Level01ToItsWin()
+	[Fact] // World 01 level 01 from the main menu: its bricks appear, a tap launches, the explosions clear it, won
+	public void PlaysWorld01Level01ToItsWin()
 	{
 		Play("01");
 		Assert.Equal(10, Bricks.Length);
@@ -86,8 +86,8 @@ public class PlayTests : GameTest
 		Assert.NotNull(Obj("EndLevelEntry(Clone)"));
 	}
 
-	[Fact] // job 7: tutorial levels 01..06 show tutorials 1..6; hints 2..6 fade out after the launch (tutorial 1 has no script)
-	public void Job7_TutorialLevelsShowTheirHints()
+	[Fact] // Tutorial levels 01..06 show tutorials 1..6; hints 2..6 fade out after the launch (tutorial 1 has no script)
+	public void TutorialLevelsShowTheirHints()
 	{
 		Play("01", "Tutorial", "stars_Tutorial_01=1 stars_Tutorial_02=1 stars_Tutorial_03=1 stars_Tutorial_04=1 stars_Tutorial_05=1");
 		for (int n = 1; n <= 6; n++)
@@ -101,8 +101,8 @@ public class PlayTests : GameTest
 		}
 	}
 
-	[Fact] // job 8: the won level's panel (title, stars, score counting up), stars saved and shown, next level opened; Menu, Retry, Next
-	public void Job8_WinShowsStarsSavesAndMovesOn()
+	[Fact] // The won level's panel (title, stars, score counting up), stars saved and shown, next level opened; Menu, Retry, Next
+	public void WinShowsStarsSavesAndMovesOn()
 	{
 		Play("01");
 		Run("tap 0 0");
@@ -127,8 +127,8 @@ public class PlayTests : GameTest
 		Assert.Equal((4, 12), (Loads, Bricks.Length));
 	}
 
-	[Fact] // job 9: Escape or Menu pauses (time stops, banner); Change Music, Continue, Escape again, Restart and Exit work
-	public void Job9_PauseAndItsButtons()
+	[Fact] // Escape or Menu pauses (time stops, banner); Change Music, Continue, Escape again, Restart and Exit work
+	public void PauseAndItsButtons()
 	{
 		Play("01");
 		Run("key Escape\nframes 2");
@@ -147,8 +147,8 @@ public class PlayTests : GameTest
 		Assert.Equal("LevelsMenu", Engine.CurrentScene);
 	}
 
-	[Fact] // job 10: Endless fades into the endless scene, the launch starts the rows, a loss keeps the high score shown on the menu
-	public void Job10_EndlessRunsToANewHighScore()
+	[Fact] // Endless fades into the endless scene, the launch starts the rows, a loss keeps the high score shown on the menu
+	public void EndlessRunsToANewHighScore()
 	{
 		Start("frames 400\ntap Endless\nframes 60");
 		Assert.Equal("MainMenu", Engine.CurrentScene);

@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
 
-// Jobs 14-18: store, ads, analytics, Google Play, Facebook.
+// Store, ads, analytics, Google Play, Facebook.
 public class ServicesTests : GameTest, IDisposable
 {
 	public ServicesTests() { ResetStandIns(); }
@@ -44,7 +44,7 @@ public class ServicesTests : GameTest, IDisposable
 	static readonly string[] Buttons = { "Buy500Coins", "Buy1000Coins", "BuyEditor", "BuyNoAds" };
 	static readonly string[] Ids = { "coins_500", "coins_1000", "level_editor", "no_ads" };
 
-	[Fact] // job 14: each buy logs its event and asks billing; unpaid grants nothing and says why; paid grants and saves
+	[Fact] // Each buy logs its event and asks billing; unpaid grants nothing and says why; paid grants and saves
 	public void Store_BuysAskBillingAndGrantOnlyWhenPaid()
 	{
 		Start("frames 400\ntap Shop\nframes 3");
@@ -67,7 +67,7 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.Equal(1500, Pref("coins"));
 	}
 
-	[Fact] // job 14: Restore grants the owned editor and no-ads, not coins
+	[Fact] // Restore grants the owned editor and no-ads, not coins
 	public void Store_RestoreGrantsOwnedUnlocks()
 	{
 		StoreBilling.MarkPaidForTest("level_editor");
@@ -79,7 +79,7 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.Equal((1, 1, 0), (Pref("level_editor"), Pref("no_ads"), Pref("coins")));
 	}
 
-	[Fact] // job 14: the locked editor button asks for 500 coins; too few says so, enough unlocks and saves
+	[Fact] // The locked editor button asks for 500 coins; too few says so, enough unlocks and saves
 	public void EditorButton_UnlocksWithCoins()
 	{
 		Start("frames 400\ntap MyLevels\nframes 2");
@@ -97,7 +97,7 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.Equal(GameManager.levelsMenuSceneString, Engine.CurrentScene);
 	}
 
-	[Fact] // job 15: banner while paused, hidden on Continue; an interstitial closed is followed by a new one; Escape in the menu shows it and quits after it
+	[Fact] // Banner while paused, hidden on Continue; an interstitial closed is followed by a new one; Escape in the menu shows it and quits after it
 	public void Ads_BannerWhilePausedInterstitialOnQuit()
 	{
 		Start("frames 400\ntap Endless\nframes 200\nkey Escape\nframes 2");
@@ -115,7 +115,7 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.True(P.Output.LastIndexOf("HandleInterstitialClosed event received") < P.Output.IndexOf("[quit]"));
 	}
 
-	[Fact] // job 15: with the interstitial failed to load, the first Escape waits and the second quits
+	[Fact] // With the interstitial failed to load, the first Escape waits and the second quits
 	public void Ads_FailedInterstitialQuitsOnSecondEscape()
 	{
 		AdsStandIn.FailLoads = true;
@@ -126,7 +126,7 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.True(P.Quit);
 	}
 
-	[Fact] // job 15: with no-ads owned Escape quits at once, and a new run makes no ad objects
+	[Fact] // With no-ads owned Escape quits at once, and a new run makes no ad objects
 	public void Ads_NoAdsOwnedMeansNoAds()
 	{
 		StoreBilling.MarkPaidForTest("no_ads");
@@ -139,7 +139,7 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.True(P.Quit);
 	}
 
-	[Fact] // job 16: connect and session at start, scene loads by name, ad events reach the stand-in
+	[Fact] // Connect and session at start, scene loads by name, ad events reach the stand-in
 	public void Analytics_SessionScenesAndEvents()
 	{
 		Start("frames 400\ntap Shop\nframes 3\nkey Escape\nframes 3\ntap Endless\nframes 200");
@@ -149,7 +149,7 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.True(Got("log event category=AdEvent action=AdMobInterstitialClick"));
 	}
 
-	[Fact] // job 17: Sign In saves the progress to an empty cloud; another phone's Sign In posts its offline score and merges the cloud; Post only above the last posted; Log Out
+	[Fact] // Sign In saves the progress to an empty cloud; another phone's Sign In posts its offline score and merges the cloud; Post only above the last posted; Log Out
 	public void GooglePlay_SignInMergesCloudPostsAndLogsOut()
 	{
 		Saved("EndlessHighScore=900 coins=300 level_editor=1");
@@ -170,7 +170,7 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.Equal("Sign In", Text("SignIn"));
 	}
 
-	[Fact] // job 17: Hall of Fame: neither signed in, only Google, both (chooser)
+	[Fact] // Hall of Fame: neither signed in, only Google, both (chooser)
 	public void HallOfFame_PicksBoardBySignIn()
 	{
 		Start("frames 400\ntap HallOfFame\nframes 2");
@@ -184,7 +184,7 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.Null(Obj("LeaderboardChooser(Clone)"));
 	}
 
-	[Fact] // job 17: GameProgress text form, merge (max score, OR of flags, union of packs) and a bad tag
+	[Fact] // GameProgress text form, merge (max score, OR of flags, union of packs) and a bad tag
 	public void GameProgress_TextFormAndMerge()
 	{
 		var p = new GameProgress { endlessHighscore = 1200, coins = 35, levelEditorUnlocked = 1, noAdsUnlocked = 0 };
@@ -208,7 +208,7 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.Equal(GameManager.getEndlessHighScore(), GameProgress.FromString("GPv1:BricksBreaker:999:1:1:1").endlessHighscore);
 	}
 
-	[Fact] // job 18: log in reads /me and posts the high score, later logins compare it with the posted one, log out
+	[Fact] // Log in reads /me and posts the high score, later logins compare it with the posted one, log out
 	public void Facebook_LogInPostsOrComparesScore()
 	{
 		Saved("EndlessHighScore=700");
@@ -228,7 +228,7 @@ public class ServicesTests : GameTest, IDisposable
 		Assert.True(Saw("POST /me/scores {score=900}"));
 	}
 
-	[Fact] // job 18: Hall of Fame with Facebook: scores and pictures fetched, ranked board with "(you)", X and Escape close it
+	[Fact] // Hall of Fame with Facebook: scores and pictures fetched, ranked board with "(you)", X and Escape close it
 	public void Facebook_HallOfFameBoard()
 	{
 		Saved("EndlessHighScore=700");

@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
 
-// Jobs 1-5, 19, 20: start, main menu, sound settings, worlds and levels menus, messages, decorations.
+// Start, main menu, sound settings, worlds and levels menus, messages, decorations.
 public class StartAndMenuTests : GameTest
 {
 	const string ToWorlds = "frames 400\ntap Play\nframes 70";
@@ -24,7 +24,7 @@ public class StartAndMenuTests : GameTest
 
 	static int Active(string name) => Engine.ActiveObjects().Count(g => g.name == name);
 
-	// Job 1: the intro fades to the main menu after ~5.3 s, a tap skips it; Facebook and GameManager start once.
+	// The intro fades to the main menu after ~5.3 s, a tap skips it; Facebook and GameManager start once.
 	[Theory, InlineData("Android"), InlineData("WindowsEditor")]
 	public void IntroLoadsMainMenuOnceOrOnTap(string platform)
 	{
@@ -42,7 +42,7 @@ public class StartAndMenuTests : GameTest
 		Assert.Equal("MainMenu", Engine.CurrentScene);
 	}
 
-	// Job 2: Play fades to the worlds; Escape goes levels menu -> worlds -> main menu, then interstitial and quit.
+	// Play fades to the worlds; Escape goes levels menu -> worlds -> main menu, then interstitial and quit.
 	[Theory, InlineData("Android"), InlineData("WindowsEditor")]
 	public void MenusGoForwardAndEscapeGoesBackThenQuits(string platform)
 	{
@@ -65,7 +65,7 @@ public class StartAndMenuTests : GameTest
 		Assert.True(P.Quit);
 	}
 
-	// Job 2 (no-ads branch) and 19 (timed message, fading): no-ads bought in the store after a drag from empty space
+	// The no-ads branch and the timed message, fading: no-ads bought in the store after a drag from empty space
 	// across Restore; Escape then quits without an ad.
 	[Fact]
 	public void EscapeQuitsAtOnceWhenNoAdsOwned()
@@ -87,7 +87,7 @@ public class StartAndMenuTests : GameTest
 		Assert.False(Saw("interstitial"));
 	}
 
-	// Job 3: Music/SFX flip sprite and setting on a tap, not on a drag off them, remembered by the next run, which
+	// Music/SFX flip sprite and setting on a tap, not on a drag off them, remembered by the next run, which
 	// stays silent in menus and levels.
 	[Fact]
 	public void SoundSettingsFlipAndAreRemembered()
@@ -109,7 +109,7 @@ public class StartAndMenuTests : GameTest
 		Assert.Equal("sfx on", Body(Obj("SFX")));
 	}
 
-	// Job 4: one entry per pack but Submitted; 00T/01 open; a locked pack bought with coins is saved under its order.
+	// One entry per pack but Submitted; 00T/01 open; a locked pack bought with coins is saved under its order.
 	[Fact]
 	public void WorldsListPacksAndBuyLockedPackWithCoins()
 	{
@@ -132,7 +132,7 @@ public class StartAndMenuTests : GameTest
 		Assert.Equal("Space", GameManager.getChoosenWorld());
 	}
 
-	// Job 4: Yes with too few coins says so and keeps the lock; No just closes.
+	// Yes with too few coins says so and keeps the lock; No just closes.
 	[Fact]
 	public void BuyPackWithTooFewCoinsOrNoKeepsItLocked()
 	{
@@ -145,7 +145,7 @@ public class StartAndMenuTests : GameTest
 		Assert.Equal(0, PlayerPrefs.GetInt("02"));
 	}
 
-	// Job 5: stars and locks per saved stars, difficulty buttons remembered, open level loads after the fade, locked does nothing.
+	// Stars and locks per saved stars, difficulty buttons remembered, open level loads after the fade, locked does nothing.
 	[Fact]
 	public void LevelsMenuShowsStarsLocksAndOpensLevels()
 	{
@@ -170,7 +170,7 @@ public class StartAndMenuTests : GameTest
 		Assert.Equal(new[] { "slow", "medium", "fast pressed" }, new[] { "Slow", "Medium", "Fast" }.Select(t => Body(ByText(t))));
 	}
 
-	// Job 19: a refused Facebook login pops up its error with "NL" as line breaks, OK closes it; loading shows once.
+	// A refused Facebook login pops up its error with "NL" as line breaks, OK closes it; loading shows once.
 	[Fact]
 	public void PopUpAndLoadingMessages()
 	{
@@ -186,7 +186,7 @@ public class StartAndMenuTests : GameTest
 		Assert.Equal(1, Active("LoadingMessage(Clone)"));
 	}
 
-	// Job 19: the update entry shows only when the level server answers a newer version.
+	// The update entry shows only when the level server answers a newer version.
 	[Theory, InlineData("9.0", 1), InlineData("1.0", 0)]
 	public void CheckVersionShowsUpdateOnlyWhenNewer(string served, int entries)
 	{
@@ -208,7 +208,7 @@ public class StartAndMenuTests : GameTest
 		Assert.Equal(entries, Active("UpdateEntry(Clone)"));
 	}
 
-	// Job 20: the falling bricks, the pendulum and the bouncing logo move.
+	// The falling bricks, the pendulum and the bouncing logo move.
 	[Fact]
 	public void DecorationsMove()
 	{
