@@ -64,9 +64,9 @@ public class AdsManager : MonoBehaviour {
 
     private void RequestInterstitial()
     {
-        string GUID_AD_BANNER = "YOUR_AD_UNIT_ID";
+        string GUID_AD_INTERSTITIAL = "YOUR_AD_UNIT_ID";
 
-        this.interstitial = new InterstitialAd(GUID_AD_BANNER);
+        this.interstitial = new InterstitialAd(GUID_AD_INTERSTITIAL);
 
         this.interstitial.AdLoaded += HandleInterstitialLoaded;
         this.interstitial.AdFailedToLoad += HandleInterstitialFailedToLoad;
